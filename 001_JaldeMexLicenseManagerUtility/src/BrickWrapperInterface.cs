@@ -325,11 +325,9 @@ namespace JaldeMex.LicenseManager.Utility
         {
             ErrorState errorState = ErrorState.Success;
             email = Regex.Replace(email, "[^\\u0000-\\u007F]+", string.Empty);
-            // This tests the field and not the property, so validation runs only after a brick
-            // wrapper already exists; before that the result is NoMailAddress.
-            if (this.brickWrapper != null && !string.IsNullOrEmpty(email))
+            if (this.BrickWrapperTemp != null && !string.IsNullOrEmpty(email))
             {
-                errorState = this.BrickWrapperTemp.ActIsValidEmailAddress(email.Trim()) ? ErrorState.Success : ErrorState.InvalidMailAddress;
+                errorState = this.BrickWrapperTemp.ActIsValidEmailAddress(email.Trim()) ? ErrorState.Success : ErrorState.InvalidMail;
             }
             else
             {

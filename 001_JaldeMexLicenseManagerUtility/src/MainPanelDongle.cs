@@ -100,7 +100,7 @@ namespace JaldeMex.LicenseManager.Utility
                 GridButton button = (GridButton)row.Cells[ButtonCellIndex];
 
                 // normal state
-                if (license.Status == LicenseState.Valid)
+                if (license.Status == LicenseState.Enabled)
                 {
                     if (license.DongleType == LicenseType.NodeLocked)
                     {

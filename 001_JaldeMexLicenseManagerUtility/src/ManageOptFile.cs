@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Text;
 using System.IO;
@@ -197,6 +198,51 @@ namespace JaldeMex.LicenseManager.Utility
       /// <param name="e"></param>
       private void btnOk_Click(object sender, EventArgs e)
       {
+         GridServerForOptFile.EndEdit();
+         StringBuilder entries = new StringBuilder();
+         List<string> ids = new List<string>();
+         foreach (DataGridViewRow row in GridServerForOptFile.Rows)
+         {
+            string id = Convert.ToString(row.Cells[1].Value, CultureInfo.InvariantCulture);
+            string days = Convert.ToString(row.Cells[2].Value, CultureInfo.InvariantCulture);
+            bool renew = row.Cells[3].Value is bool ticked && ticked;
+            ids.Add(id);
+            if (string.IsNullOrEmpty(days))
+            {
+               if (renew)
+               {
+                  // Automatic renewal needs a duration; the dialog stays open.
+                  UtilityMessage.Show(this, "Enter the maximum duration of each licence with automatic renewal.", MessageBoxIcon.Warning);
+                  IsWindowClose = false;
+                  return;
+               }
+               continue;
+            }
+            entries.Append(UtilityLiterals.ActivationExpiryDays + id + " " + days + (renew ? UtilityLiterals.AllowAutoRenewal : string.Empty) + Environment.NewLine);
+         }
+
+         // Lines naming none of the grid's licences are kept; the grid's rows replace the others.
+         StringBuilder options = new StringBuilder();
+         foreach (string line in OptionString.ToString().Split('\n'))
+         {
+            string text = line.TrimEnd('\r');
+            if (text.Length > 0 && !ids.Exists(id => text.Contains(id)))
+            {
+               options.Append(text + Environment.NewLine);
+            }
+         }
+         OptionString = options.Append(entries);
+
+         try
+         {
+            Directory.CreateDirectory(Path.GetDirectoryName(PathToOptFile));
+            File.WriteAllText(PathToOptFile, OptionString.ToString());
+         }
+         catch (Exception ex)
+         {
+            UtilityMessage.Show(this, ex.Message, MessageBoxIcon.Error);
+            IsWindowClose = false;
+         }
       }
 
       /// <summary>

@@ -65,7 +65,7 @@ namespace JaldeMex.LicenseManager.Utility
       dlg.RestoreDirectory = true;
       dlg.InitialDirectory = Settings.User.RequestXmlPath;
 
-      if (session.Task == UtilityTask.Activation)
+      if (session.Task == UtilityTask.Activate)
       {
         dlg.FileName = "ActivationRequest.xml";
       }

@@ -114,7 +114,7 @@ namespace JaldeMex.LicenseManager.Utility
 
             // Each task gets its own default file name. Any other task value falls back to
             // Request.xml.
-            if (session.Task == UtilityTask.Activation)
+            if (session.Task == UtilityTask.Activate)
             {
                 saveFileDialog1.FileName = "ActivationRequest.xml";
             }

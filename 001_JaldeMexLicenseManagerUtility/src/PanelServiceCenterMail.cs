@@ -221,7 +221,7 @@ namespace JaldeMex.LicenseManager.Utility
                             }
 
                             session.Sequence.Add(DialogId.Method);
-                            if (session.Task == UtilityTask.Activation)
+                            if (session.Task == UtilityTask.Activate)
                             {
                                 session.Sequence.Add(DialogId.ActivationId);
                                 session.Sequence.Add(DialogId.Email);

@@ -63,7 +63,7 @@ namespace JaldeMex.LicenseManager.Utility
             state.Value = Resources.StateIconUntrusted;
             // Offline licences get the free-licence text and Trial licences the trial text; every
             // other type gets the general untrusted text.
-            state.ToolTipText = item.FulfillmentType == FulfillmentType.Offline ? UtilityMessage.UntrustedFreeTooltip(item.UntrustedReason) :
+            state.ToolTipText = item.FulfillmentType == FulfillmentType.FreeTool ? UtilityMessage.UntrustedFreeTooltip(item.UntrustedReason) :
                                                                                  item.FulfillmentType == FulfillmentType.Trial ? UtilityMessage.UntrustedTrialTooltip(item.UntrustedReason) :
                                                                                  UtilityMessage.UntrustedTooltip(item.UntrustedReason);
 

@@ -121,6 +121,9 @@ namespace JaldeMex.LicenseManager.Utility
         IncompleteReturn,
         WrongActivationId,
         InvalidRequestFilePath,
+        SendByServerFailed,
+        SendByClientFailed,
+        None = 0,
     }
 
     public enum HelpId
@@ -238,5 +241,51 @@ namespace JaldeMex.LicenseManager.Utility
         RegisterLicenseDialog,
         AssignLicenseReminder,
         ReturnReminder
+    }
+
+    public enum ActivationMethod
+    {
+        Undefined = -1,
+        ByWeb,
+        ByPortal,
+        ByPhone,
+        ByMobile,
+        ByMail
+    }
+
+    public enum ButtonTag
+    {
+        Back,
+        Next,
+        Cancel,
+        Finish,
+        FinishPhone,
+        Continue,
+        ContinueMaintenance,
+        Print
+    }
+
+    public enum CommandLineError
+    {
+        None = 0,
+        UnknownOption,
+        InvalidEmail,
+        TooManyLicensesToActivate,
+        VersionMissing,
+        NameMissing,
+        ImpossibleActivation
+    }
+
+    public enum MailOption
+    {
+        Server,
+        Client,
+        Manual
+    }
+
+    public enum ImageButtonType
+    {
+        Add,
+        Remove
     }
 }

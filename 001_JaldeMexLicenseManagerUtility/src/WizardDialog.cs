@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using JaldeMex.LicenseManager.Report;
 
 namespace JaldeMex.LicenseManager.Utility
 {
@@ -40,6 +39,10 @@ namespace JaldeMex.LicenseManager.Utility
 		private PanelProcess panelProcess;
 		private PanelMailAddress mailPanel;
 		private PanelMailAddressWeb mailPanelWeb;
+		private PanelServer serverPanel;
+		private PanelServiceCenterMail serviceCenterPanel;
+		private PanelInstructClient instructClient;
+		private PanelInstructManual instructManual;
 
 		private System.ComponentModel.IContainer components;
 		private WizardFooter footer;
@@ -251,11 +254,15 @@ namespace JaldeMex.LicenseManager.Utility
                     this.panel = this.XMLLocationPanel;
                     break;
                 case DialogId.Instruction:
-					// Every method other than phone, mobile included, gets the portal
-					// instructions.
+					// Phone gets the phone instructions, mail the service-centre page that sends
+					// the request, and every other method, mobile included, the portal instructions.
 					if (this.session.Method == ActivationMethod.ByPhone)
 					{
 						this.panel = this.InstructPhone;
+					}
+					else if (this.session.Method == ActivationMethod.ByMail)
+					{
+						this.panel = this.ServiceCenterPanel;
 					}
 					else
 					{
@@ -273,6 +280,20 @@ namespace JaldeMex.LicenseManager.Utility
                     break;
                 case DialogId.Task:
                     this.panel = this.TaskPanel;
+                    break;
+                case DialogId.Server:
+                    this.panel = this.ServerPanel;
+                    break;
+                case DialogId.InstructionMail:
+                    // Only the Client and Manual mail options have this page.
+                    if (this.session.MailMethod == MailOption.Client)
+                    {
+                        this.panel = this.InstructClient;
+                    }
+                    else
+                    {
+                        this.panel = this.InstructManual;
+                    }
                     break;
             }
 
@@ -337,7 +358,7 @@ namespace JaldeMex.LicenseManager.Utility
                     // The process starts only for a New session, so coming back to this page does
                     // not run it again.
                     if (this.panel.HasInterface(typeof(IPanelProcess))
-                        && (session.SessionStatus == SessionStatus.New))
+                        && (session.SessionStatus == ErrorState.None))
                     {
                         ((IPanelProcess)this.panel).ProcessFinished +=
                             new EventHandler<PanelEventArgs>(panel_FinishedAction);
@@ -1070,6 +1091,70 @@ namespace JaldeMex.LicenseManager.Utility
 				return this.mailPanelWeb;
 	        }
 	    }
+
+		/// <summary>
+		/// Dynamically load the mail server panel.
+		/// </summary>
+		private PanelServer ServerPanel
+		{
+			get
+			{
+				if (this.serverPanel == null)
+				{
+					this.serverPanel = new PanelServer();
+					this.Controls.Add(this.serverPanel);
+				}
+				return this.serverPanel;
+			}
+		}
+
+		/// <summary>
+		/// Dynamically load the service centre mail panel.
+		/// </summary>
+		private PanelServiceCenterMail ServiceCenterPanel
+		{
+			get
+			{
+				if (this.serviceCenterPanel == null)
+				{
+					this.serviceCenterPanel = new PanelServiceCenterMail();
+					this.Controls.Add(this.serviceCenterPanel);
+				}
+				return this.serviceCenterPanel;
+			}
+		}
+
+		/// <summary>
+		/// Dynamically load the mail client instructions panel.
+		/// </summary>
+		private PanelInstructClient InstructClient
+		{
+			get
+			{
+				if (this.instructClient == null)
+				{
+					this.instructClient = new PanelInstructClient();
+					this.Controls.Add(this.instructClient);
+				}
+				return this.instructClient;
+			}
+		}
+
+		/// <summary>
+		/// Dynamically load the manual mail instructions panel.
+		/// </summary>
+		private PanelInstructManual InstructManual
+		{
+			get
+			{
+				if (this.instructManual == null)
+				{
+					this.instructManual = new PanelInstructManual();
+					this.Controls.Add(this.instructManual);
+				}
+				return this.instructManual;
+			}
+		}
 		#endregion
         private void UpdateSize()
         {
@@ -1092,6 +1177,11 @@ namespace JaldeMex.LicenseManager.Utility
 
         private void WizardDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
+            // Closing by the window's X stops a running process page as Cancel does.
+            if ((this.panel != null) && (this.DialogResult != DialogResult.OK) && this.panel.HasInterface(typeof(IPanelProcess)))
+            {
+                ((IPanelProcess)this.panel).StopProcess();
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -1155,6 +1245,22 @@ namespace JaldeMex.LicenseManager.Utility
                 if (this.panelXMLLocation != null)
                 {
                     this.panelXMLLocation.Dispose();
+                }
+                if (this.serverPanel != null)
+                {
+                    this.serverPanel.Dispose();
+                }
+                if (this.serviceCenterPanel != null)
+                {
+                    this.serviceCenterPanel.Dispose();
+                }
+                if (this.instructClient != null)
+                {
+                    this.instructClient.Dispose();
+                }
+                if (this.instructManual != null)
+                {
+                    this.instructManual.Dispose();
                 }
             }
             base.Dispose(disposing);

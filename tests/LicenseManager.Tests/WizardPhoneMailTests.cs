@@ -1,0 +1,275 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace JaldeMex.LicenseManager.Utility.Tests
+{
+    /// <summary>
+    /// The wizard's phone, mobile and mail pages, driven through the footer over a seeded engine
+    /// storage (the back office stand-in refuses every response code).
+    /// </summary>
+    public class WizardPhoneMailTests
+    {
+        private const string Id = "ACT-4444-5555-6666";
+
+        private static Control Page(WizardDialog wizard)
+        {
+            return (Control)typeof(WizardDialog).GetField("panel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard);
+        }
+
+        private static Control Find(WizardDialog wizard, string name)
+        {
+            return DialogWatcher.Descendants(Page(wizard)).First(c => c.Name == name);
+        }
+
+        private static WizardFooter Footer(WizardDialog wizard)
+        {
+            return DialogWatcher.Descendants(wizard).OfType<WizardFooter>().Single();
+        }
+
+        private static void Press(WizardDialog wizard, ButtonTag tag, int times = 1)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                Footer(wizard).ClickButton(tag);
+                Application.DoEvents();
+            }
+        }
+
+        private static void Click(WizardDialog wizard, string button)
+        {
+            ((Button)Find(wizard, button)).PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>Seeds the short-code licence FID-id with its ASR file; returns the ASR path.</summary>
+        private static string SeedShortCode(string id)
+        {
+            string fid = "FID-" + id;
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "JaldeMex", "License Manager", "ASR");
+            Directory.CreateDirectory(folder);
+            string asr = Path.Combine(folder, fid + ".asr");
+            File.WriteAllText(asr, "<ASR><FulfillmentDictionary><FulfillmentId>" + fid + "</FulfillmentId></FulfillmentDictionary></ASR>");
+            MainScreenTests.Seed(MainScreenTests.Licence(id, "Short Code", "permanent"));
+            return asr;
+        }
+
+        /// <summary>Opens the wizard at the Task page as the main window does, with the task and method preset.</summary>
+        private static void WithWizard(UtilityTask task, ActivationMethod method, Action<SessionData, WizardDialog, DialogWatcher> test)
+        {
+            using (var session = new SessionData(new CommandLineClass(new string[0])))
+            using (var watcher = new DialogWatcher(DialogResult.OK))
+            {
+                UtilityMessage.session = session;
+                session.Products.AddRange(session.LocalLicenses);
+                session.Task = task;
+                session.Method = method;
+                session.CurrentDialogId = session.Sequence[0];
+                using (var wizard = new WizardDialog(session))
+                {
+                    wizard.Show();
+                    Application.DoEvents();
+                    Press(wizard, ButtonTag.Next, 2);
+                    test(session, wizard, watcher);
+                }
+            }
+        }
+
+        [Fact]
+        public void ReturnByPhonePrintsShowsCodeRefusesResponseAndShowsPendingCodeAgain()
+        {
+            string asr = SeedShortCode("SC-G-RET");
+            string printed = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "InstructionPhone1.png");
+            File.Delete(printed);
+            WithWizard(UtilityTask.Return, ActivationMethod.ByPhone, (session, wizard, watcher) =>
+            {
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.Instruction, session.CurrentDialogId);
+                Assert.NotEmpty(Find(wizard, "richTextInstruction").Text.Trim());
+                Press(wizard, ButtonTag.Print);
+                using (var page = new Bitmap(printed))
+                {
+                    Assert.Contains(Enumerable.Range(0, 300).Select(y => page.GetPixel(100 + y, 110 + (y / 20))), p => p.R < 128);
+                }
+
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.Complete, session.CurrentDialogId);
+                string code = Find(wizard, "textRequest").Text;
+                Assert.Matches(@"^\d{5}(-\d{5}){3}$", code);
+                string pending = string.Empty;
+                Assert.Equal(ActBrickDotNetWrapper.EnumShortCodeActionType.ReturnShortCode, session.GetPendingRequest(session.SelectedProduct, ref pending));
+                Assert.Equal(code, pending);
+
+                Find(wizard, "textResponse").Text = "11111-22222";
+                Click(wizard, "buttonComplete");
+                Assert.Contains(session.BrickInterface.GetErrorText(unchecked((int)0x80000A12), true), Assert.Single(watcher.Texts));
+                Click(wizard, "buttonComplete");
+                Assert.Equal(2, watcher.Texts.Count);
+                Assert.Equal(LicenseState.Enabled, session.SelectedProduct.Status);
+                Assert.Equal(string.Empty, session.FinishedProducts);
+
+                Press(wizard, ButtonTag.Back);
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(code, Find(wizard, "textRequest").Text);
+                Assert.True(Find(wizard, "textResponse").Enabled);
+            });
+            File.Delete(asr);
+        }
+
+        [Fact]
+        public void ActivateByMobileShowsQrCodeOfTheRequestCode()
+        {
+            string asr = SeedShortCode("SC-G-ACT");
+            WithWizard(UtilityTask.Activate, ActivationMethod.ByMobile, (session, wizard, watcher) =>
+            {
+                Assert.Equal(DialogId.IdPhone, session.CurrentDialogId);
+                var grid = (DataGridView)Find(wizard, "gridLicenses");
+                grid.Rows[0].Cells[0].Value = true;
+                Press(wizard, ButtonTag.Next, 2);
+                Assert.Equal(DialogId.Complete, session.CurrentDialogId);
+
+                string code = Find(wizard, "textRequest").Text;
+                Assert.Matches(@"^\d{5}(-\d{5}){3}$", code);
+                var image = (Bitmap)((PictureBox)Find(wizard, "pictureCode")).Image;
+                Assert.Equal(code, new ZXing.BarcodeReader().Decode(image).Text);
+                Assert.True(Footer(wizard).Controls.Cast<Control>().SelectMany(DialogWatcher.Descendants).Any(b => b.Name == "buttonFinishPhone" && b.Visible));
+                Assert.Empty(watcher.Texts);
+            });
+            File.Delete(asr);
+        }
+
+        /// <summary>A one-connection SMTP server on 127.0.0.1 that records the envelope and the data.</summary>
+        private static Thread Smtp(TcpListener listener, StringBuilder received)
+        {
+            var thread = new Thread(() =>
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                using (var reader = new StreamReader(client.GetStream(), Encoding.ASCII))
+                using (var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" })
+                {
+                    writer.WriteLine("220 localhost");
+                    bool data = false;
+                    for (string line; (line = reader.ReadLine()) != null;)
+                    {
+                        received.AppendLine(line);
+                        if (data)
+                        {
+                            data = line != ".";
+                            if (!data)
+                            {
+                                writer.WriteLine("250 queued");
+                            }
+                        }
+                        else if (line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
+                        {
+                            data = true;
+                            writer.WriteLine("354 go on");
+                        }
+                        else
+                        {
+                            writer.WriteLine(line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase) ? "221 bye" : "250 ok");
+                        }
+                    }
+                }
+            }) { IsBackground = true };
+            thread.Start();
+            return thread;
+        }
+
+        [Fact]
+        public void ActivateByMailFailsWithoutServerThenSendsOneMailToTheServiceCentre()
+        {
+            MainScreenTests.Seed();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var received = new StringBuilder();
+            WithWizard(UtilityTask.Activate, ActivationMethod.ByMail, (session, wizard, watcher) =>
+            {
+                Find(wizard, "textIds").Text = Id;
+                Press(wizard, ButtonTag.Next);
+                Find(wizard, "textMail").Text = "user@example.com";
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.Server, session.CurrentDialogId);
+                Find(wizard, "textServer").Text = "127.0.0.1";
+                Find(wizard, "textPort").Text = port.ToString();
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.Instruction, session.CurrentDialogId);
+                ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 1;
+                Press(wizard, ButtonTag.Next);
+                Assert.Contains(Properties.ErrorMessage.SendByServerFailed, Assert.Single(watcher.Texts));
+                Assert.Equal(DialogId.Server, session.CurrentDialogId);
+                Assert.NotEqual(port, Settings.General.SmtpPort);
+
+                var nb = DialogWatcher.Descendants(Footer(wizard)).OfType<Button>().Single(b => Equals(b.Tag, ButtonTag.Next));
+                Console.WriteLine("DBG0 " + Page(wizard).GetType().Name + " next " + nb.Visible + nb.Enabled + " " + Find(wizard, "textServer").Text + ":" + Find(wizard, "textPort").Text + " " + string.Join(",", session.Sequence));
+                listener.Start();
+                Thread server = Smtp(listener, received);
+                Press(wizard, ButtonTag.Next, 2);
+                server.Join(10000);
+                Console.WriteLine("DBG " + session.CurrentDialogId + " | " + watcher.AllText + " | " + received);
+                Assert.Equal(DialogId.Finish, session.CurrentDialogId);
+                Assert.Equal("127.0.0.1", Settings.General.SmtpServer);
+                Assert.Equal(port, Settings.General.SmtpPort);
+            });
+            listener.Stop();
+
+            string mail = received.ToString();
+            Assert.Contains("RCPT TO:<activation-na@example.com>", mail);
+            Assert.Contains(Id, mail);
+            string attachment = mail.Substring(mail.IndexOf("ActivationRequest.xml", StringComparison.Ordinal));
+            attachment = attachment.Substring(attachment.IndexOf("\r\n\r\n", StringComparison.Ordinal)).Trim();
+            attachment = Encoding.UTF8.GetString(Convert.FromBase64String(attachment.Substring(0, attachment.IndexOf("\r\n--", StringComparison.Ordinal)).Replace("\r\n", "")));
+            Assert.Contains("<Action Type=\"Activate\" ActivationId=\"" + Id + "\"", attachment);
+        }
+
+        [Fact]
+        public void ReturnByHandShowsTheMailSavesItAndMovesTheRequestFile()
+        {
+            MainScreenTests.Seed(MainScreenTests.Licence("G-HAND", "Any", "permanent"));
+            string folder = Path.Combine(Path.GetTempPath(), "wizard-g");
+            Directory.CreateDirectory(folder);
+            string previous = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                WithWizard(UtilityTask.Return, ActivationMethod.ByMail, (session, wizard, watcher) =>
+                {
+                    Press(wizard, ButtonTag.Next);
+                    ((RadioButton)Find(wizard, "radioManual")).Checked = true;
+                    Press(wizard, ButtonTag.Next);
+                    ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 0;
+                    Press(wizard, ButtonTag.Next);
+                    Assert.Equal(DialogId.InstructionMail, session.CurrentDialogId);
+                    Assert.Equal("activation-eu@example.com", Find(wizard, "textRecipient").Text);
+                    Assert.Equal(UtilityLiterals.MailSubjectReturnRequest, Find(wizard, "textSubject").Text);
+                    Assert.Contains("ACT-G-HAND", Find(wizard, "textBody").Text);
+                    string temp = session.RequestTempFile;
+                    Assert.True(File.Exists(temp));
+
+                    Click(wizard, "buttonSaveMail");
+                    Console.WriteLine("DBG2 " + watcher.AllText + " | " + string.Join(",", Directory.GetFiles(folder)) + Environment.CurrentDirectory);
+                    Click(wizard, "buttonSaveXml");
+                    Assert.Contains("ACT-G-HAND", File.ReadAllText(Path.Combine(folder, "MailContent.txt")));
+                    Assert.False(File.Exists(temp));
+                    Assert.Contains("FID-G-HAND", File.ReadAllText(session.RequestFile));
+                    Press(wizard, ButtonTag.Next);
+                    Assert.Equal(DialogId.Finish, session.CurrentDialogId);
+                });
+            }
+            finally
+            {
+                Environment.CurrentDirectory = previous;
+            }
+        }
+    }
+}
