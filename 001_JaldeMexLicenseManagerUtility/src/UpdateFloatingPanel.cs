@@ -147,13 +147,12 @@ namespace JaldeMex.LicenseManager.Utility
                 string friendlyName = source;
                 foreach (LicenseServer item1 in floatingServers)
                 {
-                    // A server matched by AddressName supplies the displayed name. item.Origin is
-                    // also overwritten with that host part, dropping any port. If several servers
-                    // match, the last one wins.
+                    // A server matched by AddressName supplies the displayed name, and item.Origin
+                    // takes its configured "host:port". If several servers match, the last one wins.
                     if (item1.AddressName == friendlyName)
                     {
                         friendlyName = item1.DisplayName.Split(':').FirstOrDefault();
-                        item.Origin = item1.DisplayName.Split(':').FirstOrDefault();
+                        item.Origin = item1.DisplayName;
                     }
                 }
                 // Shown as "ip (name)"; an unresolved host gives " (name)".

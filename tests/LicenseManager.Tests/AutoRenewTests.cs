@@ -60,6 +60,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             Assert.Contains("Server is not available: localhost 27010", log);
             Assert.DoesNotContain("Failed to auto renew", log);
             Assert.Equal(new[] { Entry("HALF", 10, 2), Entry("FRESH", 30, 25) }, ReadOptionFile());
+            File.Delete(OptionFile);
         }
 
         private static void RegisterTask()

@@ -13,9 +13,17 @@ namespace JaldeMex.LicenseManager.Utility.Tests
     /// Command-line runs, from the parser through the session to the wizard's first page, the way
     /// Main joins them behind the integrity check.
     /// </summary>
-    public class CommandLineTests
+    public class CommandLineTests : IDisposable
     {
         private const string Id = "A1B2-C3D4-E5F6-0718";
+
+        public void Dispose()
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(UtilityLiterals.KeyGeneralSettings))
+            {
+                key.DeleteValue(UtilityLiterals.EntryServerUri, false);
+            }
+        }
 
         private static void Seed(params string[] lines)
         {

@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using Xunit;
 
@@ -87,8 +89,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Assert.IsType<Icon>(Row(local, "Product ON").Cells[1].Value);
                 Assert.Contains("Expired", Row(local, "Product OLD").Cells[1].ToolTipText);
                 Assert.Equal(Properties.Resources.TooltipDisabled, Row(local, "Product OFF").Cells[1].ToolTipText);
-                Assert.Equal(Properties.Resources.StateIconUntrusted, Row(local, "Product BAD").Cells[1].Value);
-                Assert.NotEmpty(Row(local, "Product BAD").Cells[1].ToolTipText);
+                Assert.Equal(UtilityMessage.UntrustedTooltip(3), Row(local, "Product BAD").Cells[1].ToolTipText);
 
                 Assert.Equal("Product DET", Assert.Single(floating.Rows.Cast<DataGridViewRow>()).Cells[2].Value);
                 Assert.Contains("localhost", (string)floating.Rows[0].Cells[4].Value);
@@ -155,6 +156,8 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             WithMainScreen((session, main, grids) =>
             {
                 DataGridView floating = grids[1];
+                main.Controls.OfType<TabControl>().Single().SelectedIndex = 1;
+                Application.DoEvents();
                 var buttons = DialogWatcher.Descendants(floating.Parent).OfType<Button>().ToList();
                 using (var w = new DialogWatcher(DialogResult.OK))
                 {
@@ -171,6 +174,64 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 }
 
                 Assert.Single(floating.Rows.Cast<DataGridViewRow>());
+            });
+        }
+
+        [Fact]
+        public void ConnectingOnLoadChecksTheBackOfficeOncePerRead()
+        {
+            Seed();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(UtilityLiterals.KeyGeneralSettings))
+            {
+                key.SetValue(UtilityLiterals.EntryServerUri, "https://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
+            }
+
+            using (var session = new SessionData(new CommandLineClass(new string[0])))
+            {
+                Action check = () =>
+                {
+                    using (var loader = new LoadingEntertainer(session, ProgressType.ConnectingOnLoad))
+                    {
+                        loader.ShowSimple();
+                    }
+                };
+                check();
+                Assert.True(session.IsConnected && session.IsSecureConnection && session.AlreadyRead);
+                listener.Stop();
+                check();
+                Assert.True(session.IsConnected);
+                session.AlreadyRead = false;
+                check();
+                Assert.False(session.IsConnected);
+            }
+        }
+
+        [Fact]
+        public void TasksOpensTheWizardAtTheTaskPageWithTheTickedLicences()
+        {
+            SeedAll();
+            WithMainScreen((session, main, grids) =>
+            {
+                Row(grids[0], "Product ON").Cells[0].Value = true;
+                string seen = null;
+                using (var w = new DialogWatcher(DialogResult.Cancel))
+                {
+                    w.Handler = f =>
+                    {
+                        if (f is WizardDialog)
+                        {
+                            seen = session.CurrentDialogId + " " + string.Join(",", session.Products.Select(p => p.ActivationId));
+                        }
+
+                        return DialogResult.Cancel;
+                    };
+                    main.MainMenuStrip.Items[0].PerformClick();
+                }
+
+                Assert.Equal("Task ACT-ON", seen);
+                Assert.Equal(4, grids[0].Rows.Count);
             });
         }
 

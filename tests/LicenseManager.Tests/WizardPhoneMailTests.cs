@@ -188,11 +188,14 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         public void ActivateByMailFailsWithoutServerThenSendsOneMailToTheServiceCentre()
         {
             MainScreenTests.Seed();
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             var received = new StringBuilder();
+            Thread server = Smtp(listener, received);
             WithWizard(UtilityTask.Activate, ActivationMethod.ByMail, (session, wizard, watcher) =>
             {
                 Find(wizard, "textIds").Text = Id;
@@ -201,22 +204,18 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Server, session.CurrentDialogId);
                 Find(wizard, "textServer").Text = "127.0.0.1";
-                Find(wizard, "textPort").Text = port.ToString();
+                Find(wizard, "textPort").Text = ((IPEndPoint)closed.LocalEndpoint).Port.ToString();
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Instruction, session.CurrentDialogId);
                 ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 1;
                 Press(wizard, ButtonTag.Next);
                 Assert.Contains(Properties.ErrorMessage.SendByServerFailed, Assert.Single(watcher.Texts));
                 Assert.Equal(DialogId.Server, session.CurrentDialogId);
-                Assert.NotEqual(port, Settings.General.SmtpPort);
+                Assert.NotEqual("127.0.0.1", Settings.General.SmtpServer);
 
-                var nb = DialogWatcher.Descendants(Footer(wizard)).OfType<Button>().Single(b => Equals(b.Tag, ButtonTag.Next));
-                Console.WriteLine("DBG0 " + Page(wizard).GetType().Name + " next " + nb.Visible + nb.Enabled + " " + Find(wizard, "textServer").Text + ":" + Find(wizard, "textPort").Text + " " + string.Join(",", session.Sequence));
-                listener.Start();
-                Thread server = Smtp(listener, received);
+                Find(wizard, "textPort").Text = port.ToString();
                 Press(wizard, ButtonTag.Next, 2);
-                server.Join(10000);
-                Console.WriteLine("DBG " + session.CurrentDialogId + " | " + watcher.AllText + " | " + received);
+                Assert.True(server.Join(10000));
                 Assert.Equal(DialogId.Finish, session.CurrentDialogId);
                 Assert.Equal("127.0.0.1", Settings.General.SmtpServer);
                 Assert.Equal(port, Settings.General.SmtpPort);
@@ -224,6 +223,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             listener.Stop();
 
             string mail = received.ToString();
+            Console.WriteLine("DBGM " + mail);
             Assert.Contains("RCPT TO:<activation-na@example.com>", mail);
             Assert.Contains(Id, mail);
             string attachment = mail.Substring(mail.IndexOf("ActivationRequest.xml", StringComparison.Ordinal));
@@ -238,38 +238,41 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             MainScreenTests.Seed(MainScreenTests.Licence("G-HAND", "Any", "permanent"));
             string folder = Path.Combine(Path.GetTempPath(), "wizard-g");
             Directory.CreateDirectory(folder);
-            string previous = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = folder;
-            try
+            string mailFile = Path.Combine(folder, "MailContent.txt"), requestFile = Path.Combine(folder, "ReturnRequest.xml");
+            File.Delete(mailFile);
+            File.Delete(requestFile);
+            WithWizard(UtilityTask.Return, ActivationMethod.ByMail, (session, wizard, watcher) =>
             {
-                WithWizard(UtilityTask.Return, ActivationMethod.ByMail, (session, wizard, watcher) =>
-                {
-                    Press(wizard, ButtonTag.Next);
-                    ((RadioButton)Find(wizard, "radioManual")).Checked = true;
-                    Press(wizard, ButtonTag.Next);
-                    ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 0;
-                    Press(wizard, ButtonTag.Next);
-                    Assert.Equal(DialogId.InstructionMail, session.CurrentDialogId);
-                    Assert.Equal("activation-eu@example.com", Find(wizard, "textRecipient").Text);
-                    Assert.Equal(UtilityLiterals.MailSubjectReturnRequest, Find(wizard, "textSubject").Text);
-                    Assert.Contains("ACT-G-HAND", Find(wizard, "textBody").Text);
-                    string temp = session.RequestTempFile;
-                    Assert.True(File.Exists(temp));
+                Press(wizard, ButtonTag.Next);
+                ((RadioButton)Find(wizard, "radioManual")).Checked = true;
+                Press(wizard, ButtonTag.Next);
+                ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 0;
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.InstructionMail, session.CurrentDialogId);
+                Assert.Equal("activation-eu@example.com", Find(wizard, "textRecipient").Text);
+                Assert.Equal(UtilityLiterals.MailSubjectReturnRequest, Find(wizard, "textSubject").Text);
+                Assert.Contains("ACT-G-HAND", Find(wizard, "textBody").Text);
+                string temp = session.RequestTempFile;
+                Assert.True(File.Exists(temp));
 
-                    Click(wizard, "buttonSaveMail");
-                    Console.WriteLine("DBG2 " + watcher.AllText + " | " + string.Join(",", Directory.GetFiles(folder)) + Environment.CurrentDirectory);
-                    Click(wizard, "buttonSaveXml");
-                    Assert.Contains("ACT-G-HAND", File.ReadAllText(Path.Combine(folder, "MailContent.txt")));
-                    Assert.False(File.Exists(temp));
-                    Assert.Contains("FID-G-HAND", File.ReadAllText(session.RequestFile));
-                    Press(wizard, ButtonTag.Next);
-                    Assert.Equal(DialogId.Finish, session.CurrentDialogId);
-                });
-            }
-            finally
-            {
-                Environment.CurrentDirectory = previous;
-            }
+                // The save dialogs get the chosen folder typed before their name and are saved.
+                watcher.Handler = f =>
+                {
+                    Control name = DialogWatcher.Descendants(f).First(c => c.Text == "MailContent.txt" || c.Text == "ReturnRequest.xml");
+                    name.Text = Path.Combine(folder, name.Text);
+                    DialogWatcher.Descendants(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    return DialogResult.None;
+                };
+                Click(wizard, "buttonSaveMail");
+                Click(wizard, "buttonSaveXml");
+                Assert.Contains("ACT-G-HAND", File.ReadAllText(mailFile));
+                Assert.False(File.Exists(temp));
+                Assert.Equal(requestFile, session.RequestFile);
+                Assert.Contains("FID-G-HAND", File.ReadAllText(requestFile));
+                Press(wizard, ButtonTag.Next);
+                Assert.Equal(DialogId.Finish, session.CurrentDialogId);
+                Assert.Equal(folder, Settings.User.RequestXmlPath);
+            });
         }
     }
 }

@@ -2,9 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace JaldeMex.LicenseManager.Utility.Tests
@@ -50,18 +53,27 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         private static void WithWizard(UtilityTask task, ActivationMethod method, Action<SessionData, WizardDialog, DialogWatcher> test, params string[] seed)
         {
             MainScreenTests.Seed(seed);
+            Settings.User.ForceOfflineMethods = false;
+            var backOffice = new TcpListener(IPAddress.Loopback, 0);
+            backOffice.Start();
+            Registry.CurrentUser.CreateSubKey(UtilityLiterals.KeyGeneralSettings).SetValue(UtilityLiterals.EntryServerUri, "https://localhost:" + ((IPEndPoint)backOffice.LocalEndpoint).Port + "/");
             using (var session = new SessionData(new CommandLineClass(new string[0])))
-            using (var watcher = new DialogWatcher(DialogResult.OK))
             {
-                using (var loader = new LoadingEntertainer(session, ProgressType.Loading))
+                foreach (ProgressType work in new[] { ProgressType.ConnectingOnLoad, ProgressType.Loading })
                 {
-                    loader.ShowSimple();
+                    using (var loader = new LoadingEntertainer(session, work))
+                    {
+                        loader.ShowSimple();
+                    }
                 }
-                session.IsConnected = true;
+                backOffice.Stop();
+                Registry.CurrentUser.CreateSubKey(UtilityLiterals.KeyGeneralSettings).DeleteValue(UtilityLiterals.EntryServerUri);
+                Assert.True(session.IsConnected);
                 session.Products.AddRange(session.LocalLicenses.Where(l => l.ProductVersion == "1.0"));
                 session.Task = task;
                 session.Method = method;
                 session.CurrentDialogId = session.Sequence[0];
+                using (var watcher = new DialogWatcher(DialogResult.OK))
                 using (var wizard = new WizardDialog(session))
                 {
                     wizard.Show();
@@ -112,6 +124,22 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Assert.Equal(3, watcher.Texts.Count(t => t.Contains(Properties.Resources.WrongActivationId)));
                 Press(wizard, ButtonTag.Cancel);
                 Assert.Equal(DialogResult.Cancel, wizard.DialogResult);
+            });
+        }
+
+        [Fact]
+        public void ForcedOfflineMethodsLeaveWebOut()
+        {
+            WithWizard(UtilityTask.Activate, ActivationMethod.ByWeb, (session, wizard, watcher) =>
+            {
+                Settings.User.ForceOfflineMethods = true;
+                Press(wizard, ButtonTag.Next);
+                Assert.False(Find(wizard, "radioWeb").Enabled);
+                Assert.True(((RadioButton)Find(wizard, "radioPortal")).Checked);
+                Press(wizard, ButtonTag.Next);
+                Settings.User.ForceOfflineMethods = false;
+                Assert.Equal(ActivationMethod.ByPortal, session.Method);
+                Assert.Equal(DialogId.ActivationId, session.CurrentDialogId);
             });
         }
 
