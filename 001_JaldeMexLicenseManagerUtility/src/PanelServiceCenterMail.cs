@@ -55,7 +55,7 @@ namespace JaldeMex.LicenseManager.Utility
             switch (session.MailMethod)
             {
                 case MailOption.Server:
-                    labelMethod.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.Resources.LabelMailMethodSMTP, Settings.General.SmtpServer);
+                    labelMethod.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, Properties.Resources.LabelMailMethodSMTP, session.ServerName);
                     break;
                 case MailOption.Client:
                     labelMethod.Text = Properties.Resources.LabelMailMethodClient;

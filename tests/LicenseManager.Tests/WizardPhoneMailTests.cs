@@ -125,6 +125,23 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
+        public void PendingReturnIsShownWhenNoRequestCanBeMade()
+        {
+            string asr = SeedShortCode("SC-G-PEND");
+            WithWizard(UtilityTask.Return, ActivationMethod.ByPhone, (session, wizard, watcher) =>
+            {
+                // The licence left the storage meanwhile; only its pending return remains.
+                MainScreenTests.Seed("P\t" + asr + "\t1\t12345-67890-12345-67890");
+                Press(wizard, ButtonTag.Next, 2);
+                Assert.Equal(DialogId.Complete, session.CurrentDialogId);
+                Assert.Contains(Properties.ErrorMessage.PendingReturn, Assert.Single(watcher.Texts));
+                Assert.Equal("12345-67890-12345-67890", Find(wizard, "textRequest").Text);
+                Assert.True(Find(wizard, "textResponse").Enabled);
+            });
+            File.Delete(asr);
+        }
+
+        [Fact]
         public void ActivateByMobileShowsQrCodeOfTheRequestCode()
         {
             string asr = SeedShortCode("SC-G-ACT");
@@ -207,6 +224,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Find(wizard, "textPort").Text = ((IPEndPoint)closed.LocalEndpoint).Port.ToString();
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Instruction, session.CurrentDialogId);
+                Assert.Contains("127.0.0.1", Find(wizard, "labelMethod").Text);
                 ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 1;
                 Press(wizard, ButtonTag.Next);
                 Assert.Contains(Properties.ErrorMessage.SendByServerFailed, Assert.Single(watcher.Texts));
@@ -223,12 +241,12 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             listener.Stop();
 
             string mail = received.ToString();
-            Console.WriteLine("DBGM " + mail);
+            Assert.Single(mail.Split('\n'), l => l.StartsWith("MAIL FROM:<user@example.com>", StringComparison.Ordinal));
             Assert.Contains("RCPT TO:<activation-na@example.com>", mail);
             Assert.Contains(Id, mail);
-            string attachment = mail.Substring(mail.IndexOf("ActivationRequest.xml", StringComparison.Ordinal));
-            attachment = attachment.Substring(attachment.IndexOf("\r\n\r\n", StringComparison.Ordinal)).Trim();
-            attachment = Encoding.UTF8.GetString(Convert.FromBase64String(attachment.Substring(0, attachment.IndexOf("\r\n--", StringComparison.Ordinal)).Replace("\r\n", "")));
+            string attachment = mail.Substring(mail.IndexOf("filename=ActivationRequest.xml", StringComparison.Ordinal));
+            attachment = attachment.Substring(attachment.IndexOf("\n\n", StringComparison.Ordinal) + 2);
+            attachment = Encoding.UTF8.GetString(Convert.FromBase64String(attachment.Substring(0, attachment.IndexOf("\n--", StringComparison.Ordinal)).Replace("\n", "")));
             Assert.Contains("<Action Type=\"Activate\" ActivationId=\"" + Id + "\"", attachment);
         }
 
