@@ -74,6 +74,12 @@ namespace JaldeMex.LicenseManager.Utility
             }
 
             data.Task = task;
+            if (data.Method == ActivationMethod.Undefined)
+            {
+                // The method page then has pages after it; by web only when it is offered.
+                data.Method = data.IsConnected && !Settings.User.ForceOfflineMethods ? ActivationMethod.ByWeb : ActivationMethod.ByPortal;
+            }
+
             return ErrorState.Success;
         }
 

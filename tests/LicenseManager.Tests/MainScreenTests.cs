@@ -216,6 +216,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             {
                 Row(grids[0], "Product ON").Cells[0].Value = true;
                 string seen = null;
+                bool methodOffersNext = false;
                 using (var w = new DialogWatcher(DialogResult.Cancel))
                 {
                     w.Handler = f =>
@@ -223,6 +224,9 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                         if (f is WizardDialog)
                         {
                             seen = session.CurrentDialogId + " " + string.Join(",", session.Products.Select(p => p.ActivationId));
+                            var footer = DialogWatcher.Descendants(f).OfType<WizardFooter>().Single();
+                            footer.ClickButton(ButtonTag.Next);
+                            methodOffersNext = session.CurrentDialogId == DialogId.Method && DialogWatcher.Descendants(footer).Single(b => Equals(b.Tag, ButtonTag.Next)).Visible;
                         }
 
                         return DialogResult.Cancel;
@@ -231,6 +235,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 }
 
                 Assert.Equal("Task ACT-ON", seen);
+                Assert.True(methodOffersNext);
                 Assert.Equal(4, grids[0].Rows.Count);
             });
         }

@@ -39,6 +39,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         {
             for (int i = 0; i < times; i++)
             {
+                Assert.True(DialogWatcher.Descendants(Footer(wizard)).Single(b => Equals(b.Tag, tag)).Visible, tag + " is not offered");
                 Footer(wizard).ClickButton(tag);
                 Application.DoEvents();
             }

@@ -44,6 +44,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         {
             for (int i = 0; i < times; i++)
             {
+                Assert.True(Footer(wizard, tag).Visible, tag + " is not offered");
                 Get<WizardFooter>(wizard, "footer").ClickButton(tag);
                 Application.DoEvents();
             }
