@@ -1158,6 +1158,13 @@ namespace JaldeMex.LicenseManager.Utility
 		#endregion
         private void UpdateSize()
         {
+            // Mono lays out an auto-sized form without its docked page, which then collapses, so
+            // there the wizard keeps its default size.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                return;
+            }
+
 			this.AutoSize = true;
 			// Cleared first for the same reason as in DefaultWizardSize: the old limits would
 			// otherwise clamp the reset size.
