@@ -170,7 +170,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Activation completed.
+        ///   Looks up a localized string similar to Complete the activation.
         /// </summary>
         internal static string DialogCaptionCompleteActivate {
             get {
@@ -179,7 +179,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Repair completed.
+        ///   Looks up a localized string similar to Complete the repair.
         /// </summary>
         internal static string DialogCaptionCompleteRepair {
             get {
@@ -188,7 +188,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Return completed.
+        ///   Looks up a localized string similar to Complete the return.
         /// </summary>
         internal static string DialogCaptionCompleteReturn {
             get {
@@ -197,7 +197,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Update completed.
+        ///   Looks up a localized string similar to Complete the update.
         /// </summary>
         internal static string DialogCaptionCompleteUpdateByShortcode {
             get {
@@ -206,7 +206,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Return for the update completed.
+        ///   Looks up a localized string similar to Complete the return for the update.
         /// </summary>
         internal static string DialogCaptionCompleteUpdateReturn {
             get {

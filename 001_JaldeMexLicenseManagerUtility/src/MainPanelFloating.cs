@@ -320,6 +320,8 @@ namespace JaldeMex.LicenseManager.Utility
             this.gridFloating.RowHeadersVisible = false;
             this.gridFloating.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.gridFloating.CurrentCellDirtyStateChanged += new EventHandler(this.GridFloating_CurrentCellDirtyStateChanged);
+            // Mono raises no dirty-state change for a tick, so a content click commits it too.
+            this.gridFloating.CellContentClick += (sender, e) => this.gridFloating.CommitEdit(DataGridViewDataErrorContexts.Commit);
             this.gridFloating.CellValueChanged += new DataGridViewCellEventHandler(this.GridFloating_CellValueChanged);
             this.gridFloating.CellFormatting += new DataGridViewCellFormattingEventHandler(UpdatePanel.FormatIconCell);
 

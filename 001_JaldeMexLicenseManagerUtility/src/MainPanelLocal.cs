@@ -155,6 +155,8 @@ namespace JaldeMex.LicenseManager.Utility
             this.gridLocal.RowHeadersVisible = false;
             this.gridLocal.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.gridLocal.CurrentCellDirtyStateChanged += new EventHandler(this.GridLocal_CurrentCellDirtyStateChanged);
+            // Mono raises no dirty-state change for a tick, so a content click commits it too.
+            this.gridLocal.CellContentClick += (sender, e) => this.gridLocal.CommitEdit(DataGridViewDataErrorContexts.Commit);
             this.gridLocal.CellValueChanged += new DataGridViewCellEventHandler(this.GridLocal_CellValueChanged);
             this.gridLocal.CellMouseDown += new DataGridViewCellMouseEventHandler(this.GridLocal_CellMouseDown);
             this.gridLocal.CellFormatting += new DataGridViewCellFormattingEventHandler(UpdatePanel.FormatIconCell);

@@ -199,6 +199,8 @@ namespace JaldeMex.LicenseManager.Utility
             this.gridLicenses.RowHeadersVisible = false;
             this.gridLicenses.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.gridLicenses.CurrentCellDirtyStateChanged += new EventHandler(this.GridLicenses_CurrentCellDirtyStateChanged);
+            // Mono raises no dirty-state change for a tick, so a content click commits it too.
+            this.gridLicenses.CellContentClick += (sender, e) => this.gridLicenses.CommitEdit(DataGridViewDataErrorContexts.Commit);
             this.gridLicenses.CellValueChanged += new DataGridViewCellEventHandler(this.GridLicenses_CellValueChanged);
             // 
             // labelUpdate
