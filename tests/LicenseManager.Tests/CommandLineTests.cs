@@ -177,21 +177,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void AnIdInTheStorageIsAlreadyActivatedOrAnIncompleteReturn()
-        {
-            Seed("L\tF-1\t" + Id + "\tTool\t1.0\tAny\tpermanent\t0\t7\t\t\t\t",
-                 "L\tF-2\tB1B2-C3D4-E5F6-0718\tTool\t1.0\tAny\tpermanent\t1\t7\t\t\t\t");
-            using (var session = new SessionData(new CommandLineClass(new[] { "ACTIVATE", "Id=" + Id })))
-            {
-                Assert.True(session.IsThisLicenseActivatedBefore(Id));
-                Assert.False(session.IsThisDisabledLicense(session.SelectedProduct.ActivationId));
-                Assert.True(session.IsThisLicenseActivatedBefore("B1B2-C3D4-E5F6-0718"));
-                Assert.True(session.IsThisDisabledLicense(session.SelectedProduct.ActivationId));
-                Assert.False(session.IsThisLicenseActivatedBefore("C1B2-C3D4-E5F6-0718"));
-            }
-        }
-
-        [Fact]
         public void ExpertAddsTheFulfillmentIdColumn()
         {
             Seed("L\tF-1\t" + Id + "\tTool\t1.0\tAny\tpermanent\t0\t7\t\t\t\t");

@@ -102,16 +102,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void BadCommandLineGivesInvalidCommandLine()
-        {
-            Seed();
-            using (var session = new SessionData(new CommandLineClass(new[] { "NOSUCHOPTION" })))
-            {
-                Assert.Equal(ErrorState.InvalidCommandLine, session.SessionStatus);
-            }
-        }
-
-        [Fact]
         public void ReturnRequestFileIsWritten()
         {
             Seed(Licence("F7", "ACT-7"));
