@@ -179,6 +179,36 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
+        public void ReturnRepairAndUpdateByPortalWriteTheirRequestFilesWhereChosen()
+        {
+            string newer = MainScreenTests.Licence("U", "Any", "permanent").Replace("\tProduct U\t1.0\t", "\tProduct U\t2.0\t").Replace("FID-U", "FID-U2").Replace("ACT-U", "ACT-U2");
+            string dir = Path.Combine(Path.GetTempPath(), "wizard-portal-" + Guid.NewGuid().ToString("N"));
+            foreach (var task in new[] { UtilityTask.Return, UtilityTask.Repair, UtilityTask.Update })
+            {
+                WithWizard(task, ActivationMethod.ByPortal, (session, wizard, watcher) =>
+                {
+                    Press(wizard, ButtonTag.Next, 3);
+                    Assert.Equal(DialogId.XmlLocation, session.CurrentDialogId);
+                    Find(wizard, "textFile").Text = Path.Combine(dir, "Anfrage-\u00fc", "Request.xml");
+                    Press(wizard, ButtonTag.Next);
+                    Assert.Equal(DialogId.XmlLocation, session.CurrentDialogId);
+                    Assert.Contains(Properties.ErrorMessage.InvalidCharactersInFilePath, watcher.AllText);
+
+                    string file = Path.Combine(dir, task.ToString(), "Request.xml");
+                    Find(wizard, "textFile").Text = file;
+                    Press(wizard, ButtonTag.Next);
+                    Assert.Contains(Properties.ErrorMessage.DirectoryNotExists, watcher.AllText);
+                    Assert.Equal(DialogId.Instruction, session.CurrentDialogId);
+                    Assert.Contains(task == UtilityTask.Update ? "ACT-U2" : "FID-U\"", File.ReadAllText(file));
+
+                    Press(wizard, ButtonTag.Back);
+                    Assert.StartsWith(Path.GetDirectoryName(file), Find(wizard, "textFile").Text);
+                    Press(wizard, ButtonTag.Cancel);
+                }, MainScreenTests.Licence("U", "Any", "permanent"), newer);
+            }
+        }
+
+        [Fact]
         public void ActivateByPortalWritesRequestFileWithTheId()
         {
             string file = Path.Combine(Path.GetTempPath(), "wizard-f", "ActivationRequest.xml");
