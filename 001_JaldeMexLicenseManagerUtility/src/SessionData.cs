@@ -109,18 +109,11 @@ namespace JaldeMex.LicenseManager.Utility
         public string LastDenyReason { get; set; }
 
         /// <summary>
-        /// Gets the brick wrapper the session owns
+        /// Gets the brick wrapper the session owns, for a new operation. The wrapper runs an
+        /// operation only while the result of the last one is Success, so that result is cleared
+        /// first (it was reported).
         /// </summary>
         internal BrickWrapperInterface BrickInterface
-        {
-            get { return this.Brick; }
-        }
-
-        /// <summary>
-        /// Gets the brick wrapper for a new operation. The wrapper runs an operation only while the
-        /// result of the last one is Success, so that result is cleared first (it was reported).
-        /// </summary>
-        private BrickWrapperInterface Brick
         {
             get
             {
@@ -189,7 +182,7 @@ namespace JaldeMex.LicenseManager.Utility
         {
             get
             {
-                this.Brick.LoadLicenses();
+                this.BrickInterface.LoadLicenses();
                 return this.brickInterface.LocalLicenses;
             }
         }
@@ -254,7 +247,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <returns>True when the server answered</returns>
         public bool GetLicenseCount(string ip, int port)
         {
-            return this.Brick.GetCountHybridLicensesFromServer(ip, port.ToString(CultureInfo.InvariantCulture));
+            return this.BrickInterface.GetCountHybridLicensesFromServer(ip, port.ToString(CultureInfo.InvariantCulture));
         }
 
         #endregion
@@ -455,16 +448,16 @@ namespace JaldeMex.LicenseManager.Utility
             switch (this.Task)
             {
                 case UtilityTask.Activate:
-                    result = this.Brick.CreateActivationRequestFile(this.Products, this.MailAddressUser, false, default(EnumActivationReasonType), path);
+                    result = this.BrickInterface.CreateActivationRequestFile(this.Products, this.MailAddressUser, false, default(EnumActivationReasonType), path);
                     break;
                 case UtilityTask.Return:
-                    result = this.Brick.CreateReturnRequestFile(this.Products, path);
+                    result = this.BrickInterface.CreateReturnRequestFile(this.Products, path);
                     break;
                 case UtilityTask.Update:
-                    result = this.Brick.CreateUpdateRequestFile(this.Products, this.MailAddressUser, false, path);
+                    result = this.BrickInterface.CreateUpdateRequestFile(this.Products, this.MailAddressUser, false, path);
                     break;
                 case UtilityTask.Repair:
-                    result = this.Brick.CreateRepairRequestFile(this.Products, path);
+                    result = this.BrickInterface.CreateRepairRequestFile(this.Products, path);
                     break;
                 default:
                     this.SessionStatus = ErrorState.Invalid;
@@ -496,7 +489,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <returns>Error state</returns>
         public ErrorState CreateShortCodeRequest(LicenseData item, EnumShortCodeActionType type)
         {
-            return this.CheckResult(this.Brick.CreateShortCodeRequest(item, type));
+            return this.CheckResult(this.BrickInterface.CreateShortCodeRequest(item, type));
         }
 
         /// <summary>
@@ -507,7 +500,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <returns>Short code action of the pending request</returns>
         public EnumShortCodeActionType GetPendingRequest(LicenseData item, ref string code)
         {
-            return this.Brick.GetPendingRequest(item.AsrFile, ref code);
+            return this.BrickInterface.GetPendingRequest(item.AsrFile, ref code);
         }
 
         /// <summary>
@@ -517,7 +510,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <returns>Error state</returns>
         public ErrorState CompleteShortCodeTransaction(string responseCode)
         {
-            return this.CheckResult(this.Brick.CompleteShortCode(responseCode));
+            return this.CheckResult(this.BrickInterface.CompleteShortCode(responseCode));
         }
 
         /// <summary>
@@ -527,7 +520,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <returns>Error state</returns>
         public ErrorState DetachLicense(string expirationDate)
         {
-            return this.CheckResult(this.Brick.DetachLicenses(this.Products, expirationDate));
+            return this.CheckResult(this.BrickInterface.DetachLicenses(this.Products, expirationDate));
         }
 
         /// <summary>
