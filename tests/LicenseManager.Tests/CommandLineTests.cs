@@ -25,11 +25,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             }
         }
 
-        private static void Seed(params string[] lines)
-        {
-            File.WriteAllLines(Environment.GetEnvironmentVariable("LM_TRUSTED_STORAGE"), lines);
-        }
-
         private static void BackOffice(int port)
         {
             using (var key = Registry.CurrentUser.CreateSubKey(UtilityLiterals.KeyGeneralSettings))
@@ -108,7 +103,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void ActivateOpensTheWizardForTheIdByPortalWhenOfflineAndByWebWhenTheBackOfficeAnswers()
         {
-            Seed();
+            MainScreenTests.Seed();
             var cmd = new CommandLineClass(new[] { "ACTIVATE", "Id=" + Id, "email=user@example.com" });
             Assert.Equal(CommandLineError.None, cmd.Error);
             using (var session = new SessionData(cmd))
@@ -142,7 +137,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void CancelOnTheReminderIsTheUsersChoice()
         {
-            Seed();
+            MainScreenTests.Seed();
             using (var session = new SessionData(new CommandLineClass(new[] { "ACTIVATE", "Id=" + Id })))
             {
                 BackOffice(FreePort());
@@ -153,7 +148,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void BadCommandLinesAreRefusedWithTheirMessages()
         {
-            Seed();
+            MainScreenTests.Seed();
             var cases = new[]
             {
                 Tuple.Create(new[] { "ACTIVATE", "email=not-an-address" }, CommandLineError.InvalidEmail, Properties.ErrorMessage.CommandInvalidEmail),
@@ -179,7 +174,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void ExpertAddsTheFulfillmentIdColumn()
         {
-            Seed("L\tF-1\t" + Id + "\tTool\t1.0\tAny\tpermanent\t0\t7\t\t\t\t");
+            MainScreenTests.Seed("L\tF-1\t" + Id + "\tTool\t1.0\tAny\tpermanent\t0\t7\t\t\t\t");
             Func<string[], bool> hasColumn = args =>
             {
                 using (var session = new SessionData(new CommandLineClass(args)))

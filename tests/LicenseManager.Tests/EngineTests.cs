@@ -20,13 +20,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 bits.ToString(), chain, "", "PN-" + fid, "");
         }
 
-        private static void Seed(params string[] lines)
-        {
-            string path = Environment.GetEnvironmentVariable("LM_TRUSTED_STORAGE");
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            File.WriteAllLines(path, lines);
-        }
-
         private static SessionData Interactive()
         {
             return new SessionData(new CommandLineClass(new string[0]));
@@ -40,7 +33,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void SessionListsLocalAndFloatingLicencesWithTheirStates()
         {
-            Seed(
+            MainScreenTests.Seed(
                 Licence("SC-1", "A1B2-C3D4-E5F6-0718", "Short Code"),
                 Licence("TR-1", "", "Trial", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd")),
                 Licence("DI-1", "B1B2-C3D4-E5F6-0718", "Any", disabled: true),
@@ -66,7 +59,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void ManyLicencesAreListedThroughTheBufferRetry()
         {
-            Seed(Enumerable.Range(1, 12).Select(i => Licence("F" + i, "ACT-" + i, "Any")).ToArray());
+            MainScreenTests.Seed(Enumerable.Range(1, 12).Select(i => Licence("F" + i, "ACT-" + i, "Any")).ToArray());
             using (var session = Interactive())
             {
                 Assert.Equal(12, session.LocalLicenses.Count);
@@ -77,7 +70,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void StoredReturnRequestIsFoundByTheNextSession()
         {
-            Seed(Licence("RT-1", "E1B2-C3D4-E5F6-0718", "Any"), Licence("RT-2", "F1B2-C3D4-E5F6-0718", "Any"));
+            MainScreenTests.Seed(Licence("RT-1", "E1B2-C3D4-E5F6-0718", "Any"), Licence("RT-2", "F1B2-C3D4-E5F6-0718", "Any"));
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
             using (var session = Interactive())
             {
@@ -110,7 +103,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void BackOfficeRefusesAndGivesTheDenyText()
         {
-            Seed(Licence("WB-1", "A9B2-C3D4-E5F6-0718", "Any"));
+            MainScreenTests.Seed(Licence("WB-1", "A9B2-C3D4-E5F6-0718", "Any"));
             using (var session = Interactive())
             {
                 var calls = new List<int>();
@@ -153,7 +146,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             File.WriteAllText(asr, "<ASR><FulfillmentDictionary><FulfillmentId>" + fid + "</FulfillmentId></FulfillmentDictionary></ASR>");
             try
             {
-                Seed(Licence(fid, "A7B2-C3D4-E5F6-0718", "Short Code"));
+                MainScreenTests.Seed(Licence(fid, "A7B2-C3D4-E5F6-0718", "Short Code"));
                 string code;
                 using (var session = Interactive())
                 {
@@ -187,7 +180,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void DamagedStorageFailsTheSessionWithTheEngineText()
         {
-            Seed("L\tonly\tthree");
+            MainScreenTests.Seed("L\tonly\tthree");
             using (var session = Interactive())
             {
                 Assert.Equal(ErrorState.BrickFailed, session.SessionStatus);

@@ -18,13 +18,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 disabled ? "1" : "0", "7", "localhost:27010", "", "PN-" + fulfillmentId, "");
         }
 
-        private static void Seed(params string[] lines)
-        {
-            string path = Environment.GetEnvironmentVariable("LM_TRUSTED_STORAGE");
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            File.WriteAllLines(path, lines);
-        }
-
         private static void AssertPages(SessionData session, params DialogId[] pages)
         {
             Assert.Equal(pages.ToList(), session.Sequence);
@@ -38,7 +31,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void InteractiveSequenceFollowsTaskAndMethod()
         {
-            Seed();
+            MainScreenTests.Seed();
             using (var session = Interactive())
             {
                 Assert.Equal(ErrorState.None, session.SessionStatus);
@@ -64,7 +57,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void CommandLineActivateByPortalStartsAtActivationId()
         {
-            Seed();
+            MainScreenTests.Seed();
             var cmd = new CommandLineClass(new[] { "ACTIVATE", "Id=ACT-100" });
             using (var session = new SessionData(cmd))
             {
@@ -87,7 +80,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void CommandLineFindsActivatedAndUnfinishedReturn()
         {
-            Seed(Licence("F1", "ACT-1"), Licence("F2", "ACT-2", true));
+            MainScreenTests.Seed(Licence("F1", "ACT-1"), Licence("F2", "ACT-2", true));
             var cmd = new CommandLineClass(new[] { "ACTIVATE", "Id=ACT-2" });
             using (var session = new SessionData(cmd))
             {
@@ -104,7 +97,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void ReturnRequestFileIsWritten()
         {
-            Seed(Licence("F7", "ACT-7"));
+            MainScreenTests.Seed(Licence("F7", "ACT-7"));
             using (var session = Interactive())
             {
                 session.Task = UtilityTask.Return;
@@ -132,7 +125,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void FailedRequestFileReportsBrickText()
         {
-            Seed(Licence("F8", "ACT-8"));
+            MainScreenTests.Seed(Licence("F8", "ACT-8"));
             using (var session = Interactive())
             {
                 session.Task = UtilityTask.Repair;
@@ -161,14 +154,14 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void LicensesAtExitShowNewActivation()
         {
-            Seed(Licence("F1", "ACT-1"));
+            MainScreenTests.Seed(Licence("F1", "ACT-1"));
             using (var session = Interactive())
             {
                 List<LicenseData> licenses = session.LocalLicenses.ToList<LicenseData>();
                 Assert.True(UtilityFunctions.AreListsEqual(licenses, session.LicensesAtExit.ToList<LicenseData>()));
                 Assert.Empty(session.UnregisteredLicenses);
 
-                Seed(Licence("F1", "ACT-1"), Licence("F3", "ACT-3"));
+                MainScreenTests.Seed(Licence("F1", "ACT-1"), Licence("F3", "ACT-3"));
                 Assert.False(UtilityFunctions.AreListsEqual(licenses, session.LicensesAtExit.ToList<LicenseData>()));
                 Assert.Equal("ACT-3", session.UnregisteredLicenses.Single().ActivationId);
             }

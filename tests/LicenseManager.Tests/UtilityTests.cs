@@ -17,13 +17,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             return string.Join("\t", "L", fid, aid, "Product " + fid, "3.0", type, "permanent", "0", "7", "", "", "PN-" + fid, "");
         }
 
-        private static void Seed(params string[] lines)
-        {
-            string path = Environment.GetEnvironmentVariable("LM_TRUSTED_STORAGE");
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-            File.WriteAllLines(path, lines);
-        }
-
         private static string TempFile(string extension)
         {
             return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
@@ -70,7 +63,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         {
             PhoneActivationMemory.Add(new PhoneActivationInfo { FulfillmentId = "PH-9", ActivationId = "PHONE-ACT-9", ActivationDate = DateTime.Now });
             PhoneActivationMemory.SaveList();
-            Seed(Licence("PH-9", "pending", "Short Code"));
+            MainScreenTests.Seed(Licence("PH-9", "pending", "Short Code"));
             try
             {
                 using (var session = new SessionData(new CommandLineClass(new string[0])))
@@ -90,7 +83,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void MailFileHoldsRecipientSubjectAndActivationId()
         {
-            Seed();
+            MainScreenTests.Seed();
             using (var session = new SessionData(new CommandLineClass(new[] { "ACTIVATE", "Id=ACT-MAIL-1" })))
             {
                 session.MailServiceCenter = "service@localhost";
@@ -109,10 +102,10 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void RegistrationReminderNamesTheNewActivationIds()
         {
-            Seed();
+            MainScreenTests.Seed();
             using (var session = new SessionData(new CommandLineClass(new string[0])))
             {
-                Seed(Licence("NEW-1", "ACT-NEW-1", "Any"));
+                MainScreenTests.Seed(Licence("NEW-1", "ACT-NEW-1", "Any"));
                 session.BrickInterface.LoadLicenses();
                 Assert.Single(session.UnregisteredLicenses);
                 using (var w = new DialogWatcher(DialogResult.No))
