@@ -54,8 +54,8 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override ErrorState ValidateInput()
         {
-            FileInfo file = new FileInfo(this.textFile.Text.Trim());
-            if (!file.Exists)
+            FileInfo file = string.IsNullOrWhiteSpace(this.textFile.Text) ? null : new FileInfo(this.textFile.Text.Trim());
+            if (file == null || !file.Exists)
             {
                 UtilityMessage.Show(this, Properties.ErrorMessage.PathDoesNotExist, MessageBoxIcon.Error);
                 return ErrorState.Invalid;

@@ -250,6 +250,14 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             {
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Complete, session.CurrentDialogId);
+                foreach (string path in new[] { string.Empty, "   " })
+                {
+                    Find(wizard, "textFile").Text = path;
+                    Press(wizard, ButtonTag.Next);
+                    Assert.Equal(DialogId.Complete, session.CurrentDialogId);
+                    Assert.EndsWith(Properties.ErrorMessage.PathDoesNotExist, watcher.Texts.Last());
+                }
+                watcher.Texts.Clear();
                 Find(wizard, "textFile").Text = big;
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Complete, session.CurrentDialogId);
