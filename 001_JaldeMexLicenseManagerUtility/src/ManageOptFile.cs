@@ -221,12 +221,13 @@ namespace JaldeMex.LicenseManager.Utility
             entries.Append(UtilityLiterals.ActivationExpiryDays + id + " " + days + (renew ? UtilityLiterals.AllowAutoRenewal : string.Empty) + Environment.NewLine);
          }
 
-         // Lines naming none of the grid's licences are kept; the grid's rows replace the others.
+         // Lines whose id field names none of the grid's licences are kept; the grid's rows replace the others.
          StringBuilder options = new StringBuilder();
          foreach (string line in OptionString.ToString().Split('\n'))
          {
             string text = line.TrimEnd('\r');
-            if (text.Length > 0 && !ids.Exists(id => text.Contains(id)))
+            string[] fields = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (text.Length > 0 && !(text.StartsWith(UtilityLiterals.ActivationExpiryDays, StringComparison.Ordinal) && fields.Length > 1 && ids.Contains(fields[1])))
             {
                options.Append(text + Environment.NewLine);
             }

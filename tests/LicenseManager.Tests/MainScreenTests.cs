@@ -243,12 +243,19 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         [Fact]
         public void ManageOptFileOkSavesEditedRowsAndReopeningShowsThem()
         {
-            Seed(Licence("A", "Any", "permanent"), Licence("B", "Short Code", "permanent"));
+            Seed(Licence("A", "Any", "permanent"), Licence("B", "Short Code", "permanent"), Licence("C", "Any", "permanent"), Licence("T", "Trial", "permanent"));
+            string[] kept = { "# comment", "INCLUDE f USER u", "ACTIVATION_EXPIRY_DAYS ACT-CD 9" };
             using (var session = new SessionData(new CommandLineClass(new string[0])))
             {
+                using (var probe = new ManageOptFile(session))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(probe.PathToOptFile));
+                    File.WriteAllLines(probe.PathToOptFile, kept);
+                }
+
                 using (var dialog = new ManageOptFile(session))
                 {
-                    File.Delete(dialog.PathToOptFile);
+                    Assert.Equal(string.Empty, DialogWatcher.Descendants(dialog).OfType<DataGridView>().Single().Rows[3].Cells[1].Value);
                     var grid = DialogWatcher.Descendants(dialog).OfType<DataGridView>().Single();
                     using (var w = new DialogWatcher(DialogResult.None))
                     {
@@ -269,6 +276,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                     var rows = DialogWatcher.Descendants(reopened).OfType<DataGridView>().Single().Rows;
                     Assert.Equal(new object[] { "30", true, "14", false }, new[] { rows[0].Cells[2].Value, rows[0].Cells[3].Value, rows[1].Cells[2].Value, rows[1].Cells[3].Value });
                     Assert.Contains("ACT-A 30 #AllowAutomaticRenewal", File.ReadAllText(reopened.PathToOptFile));
+                    Assert.Equal(kept, File.ReadAllLines(reopened.PathToOptFile).Take(3));
                 }
             }
         }
