@@ -240,6 +240,11 @@ namespace JaldeMex.LicenseManager.Utility
                 // Name and port are stored only for Server. Other options leave the previous
                 // session values in place.
                 data.ServerName = this.textServer.Text;
+                if (this.textRecipient.Visible)
+                {
+                    Settings.User.MailAddress = this.textRecipient.Text.Trim();
+                    data.MailAddressUser = Settings.User.MailAddress;
+                }
 
                 if (!string.IsNullOrEmpty(this.textPort.Text))
                 {

@@ -203,21 +203,43 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void ActivateByMailFailsWithoutServerThenSendsOneMailToTheServiceCentre()
+        public void ReturnThenActivateByMailSendOneMailEachToTheServiceCentre()
         {
-            MainScreenTests.Seed();
-            var closed = new TcpListener(IPAddress.Loopback, 0);
-            closed.Start();
-            closed.Stop();
+            MainScreenTests.Seed(MainScreenTests.Licence("S-RET", "Any", "permanent"));
+            Settings.User.MailAddress = string.Empty;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             var received = new StringBuilder();
             Thread server = Smtp(listener, received);
+            WithWizard(UtilityTask.Return, ActivationMethod.ByMail, (session, wizard, watcher) =>
+            {
+                Press(wizard, ButtonTag.Next);
+                Find(wizard, "textServer").Text = "127.0.0.1";
+                Find(wizard, "textPort").Text = port.ToString();
+                Find(wizard, "textRecipient").Text = "typed@example.com";
+                Press(wizard, ButtonTag.Next);
+                ((ListBox)Find(wizard, "listAddress")).SelectedIndex = 1;
+                Press(wizard, ButtonTag.Next);
+                Assert.True(server.Join(10000));
+                Assert.Equal(DialogId.Finish, session.CurrentDialogId);
+            });
+            Assert.Single(received.ToString().Split('\n'), l => l.StartsWith("MAIL FROM:<typed@example.com>", StringComparison.Ordinal));
+            Assert.Contains("RCPT TO:<activation-na@example.com>", received.ToString());
+            Assert.Contains("filename=ReturnRequest.xml", received.ToString());
+
+            MainScreenTests.Seed();
+            Settings.General.SmtpServer = string.Empty;
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            received.Clear();
+            server = Smtp(listener, received);
             WithWizard(UtilityTask.Activate, ActivationMethod.ByMail, (session, wizard, watcher) =>
             {
                 Find(wizard, "textIds").Text = Id;
                 Press(wizard, ButtonTag.Next);
+                Assert.Equal("typed@example.com", Find(wizard, "textMail").Text);
                 Find(wizard, "textMail").Text = "user@example.com";
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Server, session.CurrentDialogId);
