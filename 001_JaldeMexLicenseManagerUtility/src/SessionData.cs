@@ -311,7 +311,7 @@ namespace JaldeMex.LicenseManager.Utility
             get
             {
                 LicenseData product = this.SelectedProduct ?? (this.Products.Count > 0 ? this.Products[0] : null);
-                return product != null && BrickUtilities.IsFreeToolId(product.ActivationId);
+                return product != null && product.FulfillmentType != FulfillmentType.Trial && product.FulfillmentType != FulfillmentType.CorporateTrial && BrickUtilities.IsFreeToolId(product.ActivationId);
             }
         }
 

@@ -50,6 +50,21 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             }
         }
 
+        private static bool Connects(int port)
+        {
+            try
+            {
+                using (new TcpClient("127.0.0.1", port))
+                {
+                    return true;
+                }
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
+        }
+
         /// <summary>Opens the wizard at the Task page as the main window does, with the task and method preset.</summary>
         private static void WithWizard(UtilityTask task, ActivationMethod method, Action<SessionData, WizardDialog, DialogWatcher> test, params string[] seed)
         {
@@ -155,9 +170,10 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Press(wizard, ButtonTag.Next);
                 Assert.Contains("denied the return", Find(wizard, "labelResult").Text);
                 Assert.Contains("denied the return", session.LastDenyReason);
+                Assert.Empty(watcher.Texts);
                 Press(wizard, ButtonTag.Finish);
                 Assert.Equal(DialogResult.OK, wizard.DialogResult);
-            }, MainScreenTests.Licence("R", "Any", "permanent"));
+            }, MainScreenTests.Licence("R", "Trial", "permanent"));
         }
 
         [Fact]
@@ -280,7 +296,11 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             {
                 try
                 {
-                    Thread.Sleep(700);
+                    for (int i = 0; i < 100 && !Connects(8095); i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+
                     WithWizard(UtilityTask.Activate, ActivationMethod.ByWeb, (session, wizard, watcher) =>
                     {
                         bool signInShown = false;
