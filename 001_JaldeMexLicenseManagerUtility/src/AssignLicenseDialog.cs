@@ -71,6 +71,17 @@ namespace JaldeMex.LicenseManager.Utility
             button2.DialogResult = DialogResult.Yes;
             this.AcceptButton = this.button2;
             this.panel2.Parent = this.panel1;
+            // Mono raises no ContentsResized and lays an auto-sized form out without its panels,
+            // so there the form keeps its designed width and panel2 its place (moved down above),
+            // 48 pixels above the form's bottom, and takes the lines of the text.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                int height = (this.richTextBox1.Lines.Length + 1) * this.richTextBox1.Font.Height;
+                this.AutoSize = false;
+                this.panel2.AutoSize = false;
+                this.ClientSize = new Size(666, 59 + height + 48);
+                this.panel2.Bounds = new Rectangle(60, 59, 586, height);
+            }
         }
 
          public void ReturnReminder(string header, string body, String button1Ok, System.Uri shortUri, System.Uri longUri)

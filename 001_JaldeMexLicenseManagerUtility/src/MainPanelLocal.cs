@@ -59,6 +59,7 @@ namespace JaldeMex.LicenseManager.Utility
             ConfigurePanelHelperClass.Instance.GridMenuDelete = this.gridMenuDelete;
             UpdateGridExtension.Instance.ConfigurePanel(this);
             UpdateGridExtension.Instance.GetExtension();
+            this.gridLocal.Columns[6].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
         }
 
         /// <summary>

@@ -112,6 +112,7 @@ namespace JaldeMex.LicenseManager.Utility
                     "Close",
                     uri,
                     uri);
+                dialog.Text = Properties.Resources.ToolName;
                 if (dialog.ShowDialog(owner) == DialogResult.Yes)
                 {
                     UtilityMail.ShowWebsite(uri.OriginalString);
