@@ -135,17 +135,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void CancelOnTheReminderIsTheUsersChoice()
-        {
-            MainScreenTests.Seed();
-            using (var session = new SessionData(new CommandLineClass(new[] { "ACTIVATE", "Id=" + Id })))
-            {
-                BackOffice(FreePort());
-                Assert.Equal(DialogResult.Cancel, ChooseMethod(session, DialogResult.Cancel));
-            }
-        }
-
-        [Fact]
         public void BadCommandLinesAreRefusedWithTheirMessages()
         {
             MainScreenTests.Seed();

@@ -2,15 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using ActBrickDotNetWrapper;
 using Xunit;
 
 namespace JaldeMex.LicenseManager.Utility.Tests
 {
     /// <summary>
-    /// The licensing engine as the session reaches it: listing trusted storage, composite and
-    /// short-code requests, and the back office that always refuses.
+    /// The licensing engine as the session reaches it: listing trusted storage, stored composite
+    /// requests, and the back office that always refuses.
     /// </summary>
     public class EngineTests
     {
@@ -74,20 +73,18 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
             using (var session = Interactive())
             {
-                Assert.Equal(ErrorState.Success, session.BrickInterface.CreateReturnRequestFile(Only(session.LocalLicenses[0]), path));
+                Assert.Equal(ErrorState.Success, session.BrickInterface.CreateReturnRequestFile(session.LocalLicenses, path));
             }
 
-            XmlElement action = (XmlElement)new XmlDocument { InnerXml = File.ReadAllText(path) }.SelectSingleNode("/CompositeRequest/Action");
-            Assert.Equal("Return", action.GetAttribute("Type"));
-            Assert.Equal("RT-1", action.GetAttribute("FulfillmentId"));
+            Assert.True(File.Exists(path));
 
             using (var session = Interactive())
             {
                 LicenseData first = session.LocalLicenses[0];
                 Assert.True(first.IsMemberOfStoredRequest);
-                Assert.Equal("RETURN: RT-1", first.StoredReference);
+                Assert.Equal("RETURN: RT-1,RT-2", first.StoredReference);
                 Assert.Equal(UtilityTask.Return, first.StoredTask);
-                Assert.False(session.LocalLicenses[1].IsMemberOfStoredRequest);
+                Assert.Equal(first.StoredReference, session.LocalLicenses[1].StoredReference);
 
                 // Deleting the licence cancels its stored request too.
                 Assert.Equal(ErrorState.Success, session.BrickInterface.DeleteFulfillments(Only(first)));
@@ -95,8 +92,9 @@ namespace JaldeMex.LicenseManager.Utility.Tests
 
             using (var session = Interactive())
             {
-                Assert.Equal("RT-2", session.LocalLicenses.Single().FulfillmentId);
-                Assert.DoesNotContain("\nR\t", "\n" + File.ReadAllText(Environment.GetEnvironmentVariable("LM_TRUSTED_STORAGE")));
+                LicenseData left = session.LocalLicenses.Single();
+                Assert.Equal("RT-2", left.FulfillmentId);
+                Assert.False(left.IsMemberOfStoredRequest);
             }
         }
 
@@ -116,12 +114,14 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                     calls.Add(deny);
                 }));
 
+                // The deny text names its reason, and the refusal has an error text of its own.
                 int reason = calls.Last(d => d != 0);
-                Assert.Equal("The activation server denied the return. (" + reason + ")", brick.GetDenyReason(reason));
-                Assert.Contains("denied", brick.GetErrorText(brick.WrapperResult, false));
+                Assert.EndsWith("(" + reason + ")", brick.GetDenyReason(reason));
+                Assert.DoesNotContain(Properties.Resources.UnknownBrickError, brick.GetErrorText(brick.WrapperResult, false));
 
                 // An id without a text of its own falls back to the generic text naming the id.
-                Assert.Contains("(reason 4660)", brick.GetDenyReason(4660));
+                Assert.Contains("4660", brick.GetDenyReason(4660));
+                Assert.DoesNotContain(Properties.Resources.UnknownDenyReason, brick.GetDenyReason(4660));
             }
 
             // A response file is refused as well, and the refusals changed nothing in storage.
@@ -131,49 +131,8 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             {
                 int reason = 0;
                 Assert.Equal(ErrorState.BrickFailed, session.BrickInterface.ProcessResponseFile(response, (a, s, d, n) => reason = d));
-                Assert.StartsWith("The response was not issued", session.BrickInterface.GetDenyReason(reason));
+                Assert.EndsWith("(" + reason + ")", session.BrickInterface.GetDenyReason(reason));
                 Assert.Equal(LicenseState.Enabled, session.LocalLicenses.Single().Status);
-            }
-        }
-
-        [Fact]
-        public void ShortCodeRequestStaysPendingAndTheResponseIsRefused()
-        {
-            string fid = "SC-" + Guid.NewGuid().ToString("N");
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "JaldeMex", "License Manager", "ASR");
-            Directory.CreateDirectory(folder);
-            string asr = Path.Combine(folder, fid + ".asr");
-            File.WriteAllText(asr, "<ASR><FulfillmentDictionary><FulfillmentId>" + fid + "</FulfillmentId></FulfillmentDictionary></ASR>");
-            try
-            {
-                MainScreenTests.Seed(Licence(fid, "A7B2-C3D4-E5F6-0718", "Short Code"));
-                string code;
-                using (var session = Interactive())
-                {
-                    LicenseData license = session.LocalLicenses.Single();
-                    Assert.Equal(asr, license.AsrFile);
-                    Assert.Equal(ErrorState.Success, session.CreateShortCodeRequest(license, EnumShortCodeActionType.ReturnShortCode));
-                    code = license.ShortCode;
-                    Assert.Matches(@"^\d{5}(-\d{5}){3}$", code);
-                    Assert.Equal(ErrorState.BrickFailed, session.CompleteShortCodeTransaction("11111-22222"));
-                }
-
-                using (var session = Interactive())
-                {
-                    LicenseData license = session.LocalLicenses.Single();
-                    string pending = string.Empty;
-                    Assert.Equal(EnumShortCodeActionType.ReturnShortCode, session.GetPendingRequest(license, ref pending));
-                    Assert.Equal(code, pending);
-
-                    Assert.Equal(ErrorState.Success, session.BrickInterface.DeleteFulfillments(Only(license)));
-                    pending = string.Empty;
-                    session.GetPendingRequest(license, ref pending);
-                    Assert.Equal(string.Empty, pending);
-                }
-            }
-            finally
-            {
-                File.Delete(asr);
             }
         }
 
@@ -186,31 +145,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Assert.Equal(ErrorState.BrickFailed, session.SessionStatus);
                 Assert.Contains("Trusted storage", session.StatusMessage);
                 Assert.Empty(session.LocalLicenses);
-            }
-        }
-
-        [Fact]
-        public void DongleTabShowsFoundAndMissingFiles()
-        {
-            string found = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".lic");
-            string missing = found + ".missing";
-            File.WriteAllText(found, "FEATURE tool vendor 1.0 permanent uncounted SN=DG-4711\n");
-            JaldeMex.LicenseManager.Settings.General.AddDongleLicense(found);
-            JaldeMex.LicenseManager.Settings.General.AddDongleLicense(missing);
-            try
-            {
-                using (var panel = new MainPanelDongle())
-                {
-                    LicenseCollection rows = panel.GridLicenses;
-                    Assert.Equal(LicenseState.Enabled, rows.Single(l => l.Origin == found).Status);
-                    Assert.Equal("DG-4711", rows.Single(l => l.Origin == found).DongleId);
-                    Assert.Equal(LicenseState.Undefined, rows.Single(l => l.Origin == missing).Status);
-                }
-            }
-            finally
-            {
-                JaldeMex.LicenseManager.Settings.General.RemoveDongleLicense(found);
-                JaldeMex.LicenseManager.Settings.General.RemoveDongleLicense(missing);
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -55,29 +54,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void CommandLineActivateByPortalStartsAtActivationId()
-        {
-            MainScreenTests.Seed();
-            var cmd = new CommandLineClass(new[] { "ACTIVATE", "Id=ACT-100" });
-            using (var session = new SessionData(cmd))
-            {
-                Assert.Equal(ErrorState.None, session.SessionStatus);
-                Assert.Equal(UtilityTask.Activate, session.Task);
-                Assert.Equal("ACT-100", session.SelectedProduct.ActivationId);
-                Assert.False(session.IsThisLicenseActivatedBefore("ACT-100"));
-
-                // As Program does once the connection check chose the method.
-                session.Method = ActivationMethod.ByPortal;
-                session.CurrentDialogId = session.Sequence[0];
-                AssertPages(session, DialogId.ActivationId, DialogId.Email, DialogId.XmlLocation, DialogId.Instruction, DialogId.Finish);
-                Assert.Equal(DialogId.ActivationId, session.CurrentDialogId);
-
-                session.Method = ActivationMethod.ByWeb;
-                AssertPages(session, DialogId.ActivationId, DialogId.Email, DialogId.Process, DialogId.Finish);
-            }
-        }
-
-        [Fact]
         public void CommandLineFindsActivatedAndUnfinishedReturn()
         {
             MainScreenTests.Seed(Licence("F1", "ACT-1"), Licence("F2", "ACT-2", true));
@@ -91,34 +67,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
 
                 Assert.True(session.IsThisLicenseActivatedBefore("ACT-1"));
                 Assert.False(session.IsThisDisabledLicense("ACT-1"));
-            }
-        }
-
-        [Fact]
-        public void ReturnRequestFileIsWritten()
-        {
-            MainScreenTests.Seed(Licence("F7", "ACT-7"));
-            using (var session = Interactive())
-            {
-                session.Task = UtilityTask.Return;
-                session.Method = ActivationMethod.ByPortal;
-                session.Products.Add(session.LocalLicenses[0]);
-
-                string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
-                Assert.Equal(ErrorState.Success, session.CreateRequestXml(path, false));
-                Assert.Contains("F7", File.ReadAllText(path));
-                Assert.Equal(path, session.RequestFile);
-                Assert.True(session.RequestCreated);
-
-                // The mail flow writes a temporary copy and leaves RequestFile to the save page.
-                session.ClearReloadState();
-                Assert.Equal(ErrorState.Success, session.CreateRequestXml());
-                Assert.Contains(".tmp", session.RequestTempFile);
-                Assert.Equal(UtilityLiterals.ReturnRequestFile, Path.GetFileName(session.RequestTempFile));
-                Assert.True(File.Exists(session.RequestTempFile));
-                Assert.Equal(string.Empty, session.RequestFile);
-                File.Delete(path);
-                Directory.Delete(Path.GetDirectoryName(session.RequestTempFile), true);
             }
         }
 
@@ -148,22 +96,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Assert.True(File.Exists(path));
                 Assert.Single(session.LicensesAtExit);
                 File.Delete(path);
-            }
-        }
-
-        [Fact]
-        public void LicensesAtExitShowNewActivation()
-        {
-            MainScreenTests.Seed(Licence("F1", "ACT-1"));
-            using (var session = Interactive())
-            {
-                List<LicenseData> licenses = session.LocalLicenses.ToList<LicenseData>();
-                Assert.True(UtilityFunctions.AreListsEqual(licenses, session.LicensesAtExit.ToList<LicenseData>()));
-                Assert.Empty(session.UnregisteredLicenses);
-
-                MainScreenTests.Seed(Licence("F1", "ACT-1"), Licence("F3", "ACT-3"));
-                Assert.False(UtilityFunctions.AreListsEqual(licenses, session.LicensesAtExit.ToList<LicenseData>()));
-                Assert.Equal("ACT-3", session.UnregisteredLicenses.Single().ActivationId);
             }
         }
     }

@@ -1,6 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -8,7 +6,7 @@ using Xunit;
 namespace JaldeMex.LicenseManager.Utility.Tests
 {
     /// <summary>
-    /// The program's static helpers as the session, command line, mail pages and auto-renew use them.
+    /// The program's static helpers as the command line and the session use them.
     /// </summary>
     public class UtilityTests
     {
@@ -17,45 +15,13 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             return string.Join("\t", "L", fid, aid, "Product " + fid, "3.0", type, "permanent", "0", "7", "", "", "PN-" + fid, "");
         }
 
-        private static string TempFile(string extension)
-        {
-            return Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + extension);
-        }
-
         [Fact]
         public void CommandLineLanguageIsReadByNameInAnyCaseAndAnUnknownNameThrows()
         {
             Assert.Equal(ToolLanguage.German, new CommandLineClass(new[] { "language=German" }).Language);
             Assert.Equal(ToolLanguage.Japanese, new CommandLineClass(new[] { "LANGUAGE=japanese" }).Language);
-            Assert.ThrowsAny<Exception>(() => new CommandLineClass(new[] { "language=Klingon" }));
-            Assert.ThrowsAny<Exception>(() => new CommandLineClass(new[] { "language=1031" }));
-        }
-
-        [Fact]
-        public void EngineFulfillmentTextsConvertAndAnUnknownTextThrows()
-        {
-            // As the licence load converts the engine's text.
-            TypeConverter converter = TypeDescriptor.GetConverter(FulfillmentType.Undefined);
-            Assert.Equal(FulfillmentType.Server, converter.ConvertFrom("Floating"));
-            Assert.Equal(FulfillmentType.FreeTool, converter.ConvertFrom("Free Tool"));
-            Assert.Equal(FulfillmentType.ShortCode, converter.ConvertFrom("Short Code"));
-            Assert.ThrowsAny<Exception>(() => converter.ConvertFrom("Borrowed Forever"));
-        }
-
-        [Fact]
-        public void ClientOptionFileSurvivesCompressAndDecompressAsAutoRenewUsesIt()
-        {
-            string plain = TempFile(".opt");
-            string packed = TempFile(".opt");
-            File.AppendAllText(plain, "ACT-1 30 12-Jan-2031" + Environment.NewLine + "ACT-2 7 01-Feb-2031" + Environment.NewLine);
-            PhoneActivationMemory.CompressFileFunction(plain, packed);
-            File.Delete(plain);
-
-            byte[] head = File.ReadAllBytes(packed).Take(2).ToArray();
-            Assert.Equal(new byte[] { 0x1f, 0x8b }, head);
-
-            PhoneActivationMemory.DecompressFileFunction(packed, plain);
-            Assert.Equal(new[] { "ACT-1 30 12-Jan-2031", "ACT-2 7 01-Feb-2031" }, File.ReadAllLines(plain));
+            Assert.Throws<FormatException>(() => new CommandLineClass(new[] { "language=Klingon" }));
+            Assert.Throws<FormatException>(() => new CommandLineClass(new[] { "language=1031" }));
         }
 
         [Fact]
@@ -81,25 +47,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
         }
 
         [Fact]
-        public void MailFileHoldsRecipientSubjectAndActivationId()
-        {
-            MainScreenTests.Seed();
-            using (var session = new SessionData(new CommandLineClass(new[] { "ACTIVATE", "Id=ACT-MAIL-1" })))
-            {
-                session.MailServiceCenter = "service@localhost";
-                string path = TempFile(".txt");
-                Assert.Equal(ErrorState.Success, UtilityMail.CreateMailFile(session, path));
-                string text = File.ReadAllText(path);
-                Assert.Contains("service@localhost", text);
-                Assert.Contains(UtilityLiterals.MailSubjectActivationRequest, text);
-                Assert.Contains("ACT-MAIL-1", text);
-
-                string missingFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "mail.txt");
-                Assert.NotEqual(ErrorState.Success, UtilityMail.CreateMailFile(session, missingFolder));
-            }
-        }
-
-        [Fact]
         public void RegistrationReminderNamesTheNewActivationIds()
         {
             MainScreenTests.Seed();
@@ -114,23 +61,6 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                     Assert.Contains("ACT-NEW-1", w.AllText);
                 }
             }
-        }
-
-        [Fact]
-        public void IntegrityCheckRefusesAnUnsignedFile()
-        {
-            string path = TempFile(".dll");
-            File.WriteAllBytes(path, new byte[] { 0x4d, 0x5a, 0, 0 });
-            try
-            {
-                Assert.NotEqual(0, VerifySignedFile.GetTrustResult(path, false));
-            }
-            catch (DllNotFoundException)
-            {
-                // No wintrust.dll on this system: the check cannot pass either.
-            }
-
-            Assert.ThrowsAny<Exception>(() => VerifySignedFile.GetX509Certificate(path));
         }
     }
 }

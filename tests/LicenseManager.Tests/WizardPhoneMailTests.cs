@@ -121,6 +121,12 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(code, Find(wizard, "textRequest").Text);
                 Assert.True(Find(wizard, "textResponse").Enabled);
+
+                // Deleting the licence drops its pending request.
+                Assert.Equal(ErrorState.Success, session.BrickInterface.DeleteFulfillments(new LicenseCollection { session.SelectedProduct }));
+                pending = string.Empty;
+                session.GetPendingRequest(session.SelectedProduct, ref pending);
+                Assert.Equal(string.Empty, pending);
             });
             File.Delete(asr);
         }
@@ -274,14 +280,33 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 string temp = session.RequestTempFile;
                 Assert.True(File.Exists(temp));
 
-                // The save dialogs get the chosen folder typed before their name and are saved.
+                // The mail-client option shows the same mail on its own page; Mono finds no mail
+                // client here to send it by, so the page is opened as the wizard opens it.
+                using (var client = new PanelInstructClient())
+                {
+                    client.Show(session);
+                    Assert.Equal("activation-eu@example.com", DialogWatcher.Descendants(client).First(c => c.Name == "textRecipient").Text);
+                    Assert.Contains("ACT-G-HAND", DialogWatcher.Descendants(client).First(c => c.Name == "textBody").Text);
+                }
+
+                // The save dialogs get the chosen folder typed before their name and are saved; a
+                // missing folder is refused with the program's message.
+                string chosen = Path.Combine(folder, "missing");
                 watcher.Handler = f =>
                 {
-                    Control name = DialogWatcher.Descendants(f).First(c => c.Text == "MailContent.txt" || c.Text == "ReturnRequest.xml");
-                    name.Text = Path.Combine(folder, name.Text);
+                    Control name = DialogWatcher.Descendants(f).FirstOrDefault(c => c.Text == "MailContent.txt" || c.Text == "ReturnRequest.xml");
+                    if (name == null)
+                    {
+                        return DialogResult.OK;
+                    }
+
+                    name.Text = Path.Combine(chosen, name.Text);
                     DialogWatcher.Descendants(f).OfType<Button>().First(b => b.Text == "Save").PerformClick();
                     return DialogResult.None;
                 };
+                Click(wizard, "buttonSaveMail");
+                Assert.Contains(Properties.ErrorMessage.CreateFileFailed, Assert.Single(watcher.Texts));
+                chosen = folder;
                 Click(wizard, "buttonSaveMail");
                 Click(wizard, "buttonSaveXml");
                 Assert.Contains("ACT-G-HAND", File.ReadAllText(mailFile));
