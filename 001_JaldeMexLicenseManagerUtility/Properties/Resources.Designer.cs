@@ -79,6 +79,15 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Assign your new licenses to your user account..
+        /// </summary>
+        internal static string AssignLicenseReminder {
+            get {
+                return ResourceManager.GetString("AssignLicenseReminder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Automatic renewal.
         /// </summary>
         internal static string AutoRenewHeader {
@@ -94,6 +103,168 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
             get {
                 object obj = ResourceManager.GetObject("BlankIcon", resourceCulture);
                 return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Add server.
+        /// </summary>
+        internal static string ButtonAddServer {
+            get {
+                return ResourceManager.GetString("ButtonAddServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assign now.
+        /// </summary>
+        internal static string ButtonAssignNow {
+            get {
+                return ResourceManager.GetString("ButtonAssignNow", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &lt; Back.
+        /// </summary>
+        internal static string ButtonBack {
+            get {
+                return ResourceManager.GetString("ButtonBack", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Browse....
+        /// </summary>
+        internal static string ButtonBrowse {
+            get {
+                return ResourceManager.GetString("ButtonBrowse", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Cancel.
+        /// </summary>
+        internal static string ButtonCancel {
+            get {
+                return ResourceManager.GetString("ButtonCancel", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Close.
+        /// </summary>
+        internal static string ButtonClose {
+            get {
+                return ResourceManager.GetString("ButtonClose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Complete.
+        /// </summary>
+        internal static string ButtonComplete {
+            get {
+                return ResourceManager.GetString("ButtonComplete", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Continue.
+        /// </summary>
+        internal static string ButtonContinue {
+            get {
+                return ResourceManager.GetString("ButtonContinue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Detach.
+        /// </summary>
+        internal static string ButtonDetach {
+            get {
+                return ResourceManager.GetString("ButtonDetach", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Finish.
+        /// </summary>
+        internal static string ButtonFinish {
+            get {
+                return ResourceManager.GetString("ButtonFinish", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        internal static string ButtonHelp {
+            get {
+                return ResourceManager.GetString("ButtonHelp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &amp;Ignore.
+        /// </summary>
+        internal static string ButtonIgnore {
+            get {
+                return ResourceManager.GetString("ButtonIgnore", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Next &gt;.
+        /// </summary>
+        internal static string ButtonNext {
+            get {
+                return ResourceManager.GetString("ButtonNext", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to OK.
+        /// </summary>
+        internal static string ButtonOk {
+            get {
+                return ResourceManager.GetString("ButtonOk", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Print.
+        /// </summary>
+        internal static string ButtonPrint {
+            get {
+                return ResourceManager.GetString("ButtonPrint", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Repair.
+        /// </summary>
+        internal static string ButtonRepair {
+            get {
+                return ResourceManager.GetString("ButtonRepair", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &amp;Retry.
+        /// </summary>
+        internal static string ButtonRetry {
+            get {
+                return ResourceManager.GetString("ButtonRetry", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Return.
+        /// </summary>
+        internal static string ButtonReturn {
+            get {
+                return ResourceManager.GetString("ButtonReturn", resourceCulture);
             }
         }
         
@@ -161,11 +332,38 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Product.
+        /// </summary>
+        internal static string ColumnHeaderProduct {
+            get {
+                return ResourceManager.GetString("ColumnHeaderProduct", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Version.
         /// </summary>
         internal static string ColumnHeaderVersion {
             get {
                 return ResourceManager.GetString("ColumnHeaderVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter the activation IDs.
+        /// </summary>
+        internal static string DialogCaptionActivationId {
+            get {
+                return ResourceManager.GetString("DialogCaptionActivationId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Process the response file from the portal.
+        /// </summary>
+        internal static string DialogCaptionComplete {
+            get {
+                return ResourceManager.GetString("DialogCaptionComplete", resourceCulture);
             }
         }
         
@@ -215,11 +413,47 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The wizard has finished.
+        /// </summary>
+        internal static string DialogCaptionFinish {
+            get {
+                return ResourceManager.GetString("DialogCaptionFinish", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Send the request by e-mail.
         /// </summary>
         internal static string DialogCaptionInstructMail {
             get {
                 return ResourceManager.GetString("DialogCaptionInstructMail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Instructions for the phone.
+        /// </summary>
+        internal static string DialogCaptionInstructPhone {
+            get {
+                return ResourceManager.GetString("DialogCaptionInstructPhone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Upload the request on the licence portal.
+        /// </summary>
+        internal static string DialogCaptionInstructPortal {
+            get {
+                return ResourceManager.GetString("DialogCaptionInstructPortal", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the licences.
+        /// </summary>
+        internal static string DialogCaptionLicenseList {
+            get {
+                return ResourceManager.GetString("DialogCaptionLicenseList", resourceCulture);
             }
         }
         
@@ -233,11 +467,65 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Select a method.
+        /// </summary>
+        internal static string DialogCaptionMethod {
+            get {
+                return ResourceManager.GetString("DialogCaptionMethod", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Activating the licences.
+        /// </summary>
+        internal static string DialogCaptionProcessActivate {
+            get {
+                return ResourceManager.GetString("DialogCaptionProcessActivate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Repairing the licences.
+        /// </summary>
+        internal static string DialogCaptionProcessRepair {
+            get {
+                return ResourceManager.GetString("DialogCaptionProcessRepair", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Returning the licences.
+        /// </summary>
+        internal static string DialogCaptionProcessReturn {
+            get {
+                return ResourceManager.GetString("DialogCaptionProcessReturn", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updating the licences.
+        /// </summary>
+        internal static string DialogCaptionProcessUpdate {
+            get {
+                return ResourceManager.GetString("DialogCaptionProcessUpdate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to How to send the request.
         /// </summary>
         internal static string DialogCaptionServer {
             get {
                 return ResourceManager.GetString("DialogCaptionServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select a task.
+        /// </summary>
+        internal static string DialogCaptionTask {
+            get {
+                return ResourceManager.GetString("DialogCaptionTask", resourceCulture);
             }
         }
         
@@ -324,6 +612,15 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to XML files (*.xml)|*.xml|All files (*.*)|*.*.
+        /// </summary>
+        internal static string FilterXmlFiles {
+            get {
+                return ResourceManager.GetString("FilterXmlFiles", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to (licence service: {0}).
         /// </summary>
         internal static string FnoServerInTitle {
@@ -397,6 +694,15 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The connection to the activation server is not secure (no HTTPS)..
+        /// </summary>
+        internal static string InsecureConnection {
+            get {
+                return ResourceManager.GetString("InsecureConnection", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Offer only the methods that work without an Internet connection..
         /// </summary>
         internal static string InstructionForceOfflineMethod01 {
@@ -415,11 +721,65 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Activation ID(s):.
+        /// </summary>
+        internal static string LabelActivationIds {
+            get {
+                return ResourceManager.GetString("LabelActivationIds", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Enter your e-mail address:.
         /// </summary>
         internal static string LabelAskMail {
             get {
                 return ResourceManager.GetString("LabelAskMail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Choose the response file you downloaded from the licence portal, then press Next....
+        /// </summary>
+        internal static string LabelChooseResponseFile {
+            get {
+                return ResourceManager.GetString("LabelChooseResponseFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter the activation ID of each licence to activate, one per line:.
+        /// </summary>
+        internal static string LabelEnterActivationIds {
+            get {
+                return ResourceManager.GetString("LabelEnterActivationIds", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to License:.
+        /// </summary>
+        internal static string LabelLicense {
+            get {
+                return ResourceManager.GetString("LabelLicense", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to License server:.
+        /// </summary>
+        internal static string LabelLicenseServer {
+            get {
+                return ResourceManager.GetString("LabelLicenseServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to These licences were processed:.
+        /// </summary>
+        internal static string LabelLicensesProcessed {
+            get {
+                return ResourceManager.GetString("LabelLicensesProcessed", resourceCulture);
             }
         }
         
@@ -451,11 +811,164 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to New server:.
+        /// </summary>
+        internal static string LabelNewServer {
+            get {
+                return ResourceManager.GetString("LabelNewServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Port:.
+        /// </summary>
+        internal static string LabelPort {
+            get {
+                return ResourceManager.GetString("LabelPort", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Licence portal:.
+        /// </summary>
+        internal static string LabelPortal {
+            get {
+                return ResourceManager.GetString("LabelPortal", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Press Finish to close the wizard..
+        /// </summary>
+        internal static string LabelPressFinish {
+            get {
+                return ResourceManager.GetString("LabelPressFinish", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The request is sent to the licence service. Its steps:.
+        /// </summary>
+        internal static string LabelProcessSteps {
+            get {
+                return ResourceManager.GetString("LabelProcessSteps", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Give this request code to the activation centre:.
+        /// </summary>
+        internal static string LabelRequestCode {
+            get {
+                return ResourceManager.GetString("LabelRequestCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Request file:.
+        /// </summary>
+        internal static string LabelRequestFile {
+            get {
+                return ResourceManager.GetString("LabelRequestFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The request file was saved:.
+        /// </summary>
+        internal static string LabelRequestFileSaved {
+            get {
+                return ResourceManager.GetString("LabelRequestFileSaved", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The licence service has processed the request..
+        /// </summary>
+        internal static string LabelRequestProcessed {
+            get {
+                return ResourceManager.GetString("LabelRequestProcessed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The licence service refused the request:.
+        /// </summary>
+        internal static string LabelRequestRefused {
+            get {
+                return ResourceManager.GetString("LabelRequestRefused", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Type the response code you were given, then click Complete:.
+        /// </summary>
+        internal static string LabelResponseCode {
+            get {
+                return ResourceManager.GetString("LabelResponseCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Send the response to this e-mail address:.
         /// </summary>
         internal static string LabelResponseRecipient {
             get {
                 return ResourceManager.GetString("LabelResponseRecipient", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Scan this QR code with your mobile phone, or give the request code to the activa....
+        /// </summary>
+        internal static string LabelScanQrCode {
+            get {
+                return ResourceManager.GetString("LabelScanQrCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Select the licence to process by phone:.
+        /// </summary>
+        internal static string LabelSelectLicensePhone {
+            get {
+                return ResourceManager.GetString("LabelSelectLicensePhone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Tick the licences to process:.
+        /// </summary>
+        internal static string LabelTickLicenses {
+            get {
+                return ResourceManager.GetString("LabelTickLicenses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to until.
+        /// </summary>
+        internal static string LabelUntil {
+            get {
+                return ResourceManager.GetString("LabelUntil", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update to:.
+        /// </summary>
+        internal static string LabelUpdateTo {
+            get {
+                return ResourceManager.GetString("LabelUpdateTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to What do you want to do?.
+        /// </summary>
+        internal static string LabelWhatToDo {
+            get {
+                return ResourceManager.GetString("LabelWhatToDo", resourceCulture);
             }
         }
         
@@ -479,6 +992,24 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Checking the connection....
+        /// </summary>
+        internal static string LoadingCheckingConnection {
+            get {
+                return ResourceManager.GetString("LoadingCheckingConnection", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Loading licenses....
+        /// </summary>
+        internal static string LoadingLicenses {
+            get {
+                return ResourceManager.GetString("LoadingLicenses", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to The licence service uses this address to contact you..
         /// </summary>
         internal static string MailAddressHint {
@@ -497,11 +1028,65 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Enter the maximum duration of each licence with automatic renewal..
+        /// </summary>
+        internal static string MaxDurationMissing {
+            get {
+                return ResourceManager.GetString("MaxDurationMissing", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Delete.
+        /// </summary>
+        internal static string MenuDeleteText {
+            get {
+                return ResourceManager.GetString("MenuDeleteText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &amp;Help.
+        /// </summary>
+        internal static string MenuHelpText {
+            get {
+                return ResourceManager.GetString("MenuHelpText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Manage option file.
         /// </summary>
         internal static string MenuManageOptFileText {
             get {
                 return ResourceManager.GetString("MenuManageOptFileText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &amp;Options....
+        /// </summary>
+        internal static string MenuOptionsText {
+            get {
+                return ResourceManager.GetString("MenuOptionsText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &amp;Tasks....
+        /// </summary>
+        internal static string MenuTasksText {
+            get {
+                return ResourceManager.GetString("MenuTasksText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to There is no connection to the license server, so the task {0} cannot be done onl....
+        /// </summary>
+        internal static string NoConnection {
+            get {
+                return ResourceManager.GetString("NoConnection", resourceCulture);
             }
         }
         
@@ -516,7 +1101,7 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to No dongle licence file is configured..
+        ///   Looks up a localized string similar to The configured dongle licence file was not found..
         /// </summary>
         internal static string NoDongleFile {
             get {
@@ -543,12 +1128,39 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The response file is larger than {0} MB and cannot be processed..
+        /// </summary>
+        internal static string ResponseFileTooLarge {
+            get {
+                return ResourceManager.GetString("ResponseFileTooLarge", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Icon.
         /// </summary>
         internal static System.Drawing.Icon ServerInvalid {
             get {
                 object obj = ResourceManager.GetObject("ServerInvalid", resourceCulture);
                 return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server {0} is not available..
+        /// </summary>
+        internal static string ServerNotAvailable {
+            get {
+                return ResourceManager.GetString("ServerNotAvailable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The license server {0}:{1} is not available. Add it anyway?.
+        /// </summary>
+        internal static string ServerNotAvailableAddAnyway {
+            get {
+                return ResourceManager.GetString("ServerNotAvailableAddAnyway", resourceCulture);
             }
         }
         
@@ -588,6 +1200,78 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
             get {
                 object obj = ResourceManager.GetObject("StateIconUntrusted", resourceCulture);
                 return ((System.Drawing.Icon)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Dongle.
+        /// </summary>
+        internal static string TabDongle {
+            get {
+                return ResourceManager.GetString("TabDongle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Floating.
+        /// </summary>
+        internal static string TabFloating {
+            get {
+                return ResourceManager.GetString("TabFloating", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Local.
+        /// </summary>
+        internal static string TabLocal {
+            get {
+                return ResourceManager.GetString("TabLocal", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Activate licences.
+        /// </summary>
+        internal static string TaskActivate {
+            get {
+                return ResourceManager.GetString("TaskActivate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Complete a request with a response file from the portal.
+        /// </summary>
+        internal static string TaskComplete {
+            get {
+                return ResourceManager.GetString("TaskComplete", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Repair licences.
+        /// </summary>
+        internal static string TaskRepair {
+            get {
+                return ResourceManager.GetString("TaskRepair", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Return licences.
+        /// </summary>
+        internal static string TaskReturn {
+            get {
+                return ResourceManager.GetString("TaskReturn", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Update licences.
+        /// </summary>
+        internal static string TaskUpdate {
+            get {
+                return ResourceManager.GetString("TaskUpdate", resourceCulture);
             }
         }
         
@@ -646,6 +1330,33 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Expired.
+        /// </summary>
+        internal static string TooltipExpired {
+            get {
+                return ResourceManager.GetString("TooltipExpired", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Expired on {0}.
+        /// </summary>
+        internal static string TooltipExpiredOn {
+            get {
+                return ResourceManager.GetString("TooltipExpiredOn", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Expires in {0} day(s).
+        /// </summary>
+        internal static string TooltipExpiresInDays {
+            get {
+                return ResourceManager.GetString("TooltipExpiresInDays", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Node-locked licence file found.
         /// </summary>
         internal static string TooltipFoundNodeLocked {
@@ -700,6 +1411,24 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The License Manager will close..
+        /// </summary>
+        internal static string ToolWillClose {
+            get {
+                return ResourceManager.GetString("ToolWillClose", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to An unexpected error occurred. The program will close..
+        /// </summary>
+        internal static string UnexpectedError {
+            get {
+                return ResourceManager.GetString("UnexpectedError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Unknown action.
         /// </summary>
         internal static string UnknownBrickAction {
@@ -750,6 +1479,24 @@ namespace JaldeMex.LicenseManager.Utility.Properties {
         internal static string WrongActivationId {
             get {
                 return ResourceManager.GetString("WrongActivationId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter a valid e-mail address..
+        /// </summary>
+        internal static string WrongMailAddress {
+            get {
+                return ResourceManager.GetString("WrongMailAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Enter a server name and a port from 1 to 65535..
+        /// </summary>
+        internal static string WrongServerAddress {
+            get {
+                return ResourceManager.GetString("WrongServerAddress", resourceCulture);
             }
         }
     }

@@ -31,17 +31,17 @@ namespace JaldeMex.LicenseManager.Utility
             this.SuspendLayout();
             labelText.Location = new Point(12, 12);
             labelText.Size = new Size(376, 60);
-            labelText.Text = string.Format(
+            labelText.Text = UtilityLiterals.Plaintext(string.Format(
                 CultureInfo.CurrentCulture,
-                "There is no connection to the license server, so the task {0} cannot be done online.\nRetry: check the connection again. Ignore: continue offline. Cancel: stop.",
-                task);
-            buttonRetry.Text = "&Retry";
+                Properties.Resources.NoConnection,
+                task));
+            buttonRetry.Text = Properties.Resources.ButtonRetry;
             buttonRetry.DialogResult = DialogResult.Retry;
             buttonRetry.Location = new Point(151, 80);
-            buttonIgnore.Text = "&Ignore";
+            buttonIgnore.Text = Properties.Resources.ButtonIgnore;
             buttonIgnore.DialogResult = DialogResult.Ignore;
             buttonIgnore.Location = new Point(232, 80);
-            buttonCancel.Text = "Cancel";
+            buttonCancel.Text = Properties.Resources.ButtonCancel;
             buttonCancel.DialogResult = DialogResult.Cancel;
             buttonCancel.Location = new Point(313, 80);
             this.ClientSize = new Size(400, 115);

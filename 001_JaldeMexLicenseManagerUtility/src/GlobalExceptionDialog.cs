@@ -41,7 +41,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.SuspendLayout();
             labelText.Location = new Point(12, 12);
             labelText.Size = new Size(476, 20);
-            labelText.Text = "An unexpected error occurred. The program will close.";
+            labelText.Text = Properties.Resources.UnexpectedError;
             this.textDetails.Location = new Point(12, 36);
             this.textDetails.Size = new Size(476, 200);
             this.textDetails.Multiline = true;
@@ -49,7 +49,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.textDetails.ScrollBars = ScrollBars.Both;
             this.textDetails.WordWrap = false;
             this.textDetails.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            buttonOk.Text = "OK";
+            buttonOk.Text = Properties.Resources.ButtonOk;
             buttonOk.DialogResult = DialogResult.OK;
             buttonOk.Location = new Point(413, 244);
             buttonOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;

@@ -153,7 +153,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.SuspendLayout();
             label.AutoSize = true;
             label.Location = new Point(12, 15);
-            label.Text = this.progressType == ProgressType.ConnectingOnLoad ? "Checking the connection..." : "Loading licenses...";
+            label.Text = this.progressType == ProgressType.ConnectingOnLoad ? Properties.Resources.LoadingCheckingConnection : Properties.Resources.LoadingLicenses;
             bar.Location = new Point(12, 40);
             bar.Size = new Size(296, 18);
             bar.Style = ProgressBarStyle.Marquee;

@@ -138,7 +138,7 @@ namespace JaldeMex.LicenseManager.Utility
             if (!new TcpClientWrapper().CheckServerConnection(server.AddressName, server.Port, this.Session) ||
                 brick.GetHybridLicensesFromServer(server.AddressName, server.Port) != ErrorState.Success)
             {
-                UtilityMessage.Show(this, string.Format(CultureInfo.CurrentCulture, "The license server {0} is not available.", server.DisplayName), MessageBoxIcon.Error);
+                UtilityMessage.Show(this, string.Format(CultureInfo.CurrentCulture, Properties.Resources.ServerNotAvailable, server.DisplayName), MessageBoxIcon.Error);
                 return;
             }
 
@@ -171,13 +171,13 @@ namespace JaldeMex.LicenseManager.Utility
             int port;
             if (address.Length == 0 || !int.TryParse(this.textPort.Text, NumberStyles.None, CultureInfo.InvariantCulture, out port) || port < 1 || port > UtilityConstants.MaxPortAllowed)
             {
-                UtilityMessage.Show(this, "Enter a server name and a port from 1 to 65535.", MessageBoxIcon.Error);
+                UtilityMessage.Show(this, Properties.Resources.WrongServerAddress, MessageBoxIcon.Error);
                 return;
             }
 
             string portText = port.ToString(CultureInfo.InvariantCulture);
             if (!new TcpClientWrapper().CheckServerConnection(address, portText, this.Session) &&
-                UtilityMessage.Show(this, string.Format(CultureInfo.CurrentCulture, "The license server {0}:{1} is not available. Add it anyway?", address, portText), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
+                UtilityMessage.Show(this, string.Format(CultureInfo.CurrentCulture, Properties.Resources.ServerNotAvailableAddAnyway, address, portText), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) != DialogResult.Yes)
             {
                 return;
             }
@@ -304,12 +304,12 @@ namespace JaldeMex.LicenseManager.Utility
             this.textPort.Text = UtilityLiterals.DefaultServerPort;
             this.textPort.MaxLength = 5;
             this.textPort.KeyPress += new KeyPressEventHandler(this.TextPort_KeyPress);
-            this.buttonAddServer.Text = "Add server";
+            this.buttonAddServer.Text = Properties.Resources.ButtonAddServer;
             this.buttonAddServer.AutoSize = true;
             this.buttonAddServer.Click += new EventHandler(this.ButtonAddServer_Click);
             flowServer.AutoSize = true;
             flowServer.Dock = DockStyle.Fill;
-            flowServer.Controls.AddRange(new Control[] { NewLabel("License server:"), this.comboServer, NewLabel("New server:"), this.textAddress, NewLabel("Port:"), this.textPort, this.buttonAddServer });
+            flowServer.Controls.AddRange(new Control[] { NewLabel(Properties.Resources.LabelLicenseServer), this.comboServer, NewLabel(Properties.Resources.LabelNewServer), this.textAddress, NewLabel(Properties.Resources.LabelPort), this.textPort, this.buttonAddServer });
 
             this.gridFloating.AllowUserToAddRows = false;
             this.gridFloating.AllowUserToDeleteRows = false;
@@ -331,15 +331,15 @@ namespace JaldeMex.LicenseManager.Utility
             this.dateDetach.MinDate = DateTime.Today;
             this.dateDetach.Value = DateTime.Today.AddDays(7);
             this.dateDetach.Width = 110;
-            this.buttonDetach.Text = "Detach";
+            this.buttonDetach.Text = Properties.Resources.ButtonDetach;
             this.buttonDetach.Click += new EventHandler(this.ButtonDetach_Click);
-            this.buttonReturn.Text = "Return";
+            this.buttonReturn.Text = Properties.Resources.ButtonReturn;
             this.buttonReturn.Click += new EventHandler(this.ButtonReturn_Click);
-            this.buttonRepair.Text = "Repair";
+            this.buttonRepair.Text = Properties.Resources.ButtonRepair;
             this.buttonRepair.Click += new EventHandler(this.ButtonRepair_Click);
             flowDetach.AutoSize = true;
             flowDetach.Dock = DockStyle.Fill;
-            flowDetach.Controls.AddRange(new Control[] { NewLabel("License:"), this.comboHybrid, NewLabel("until"), this.dateDetach, this.buttonDetach, this.buttonReturn, this.buttonRepair });
+            flowDetach.Controls.AddRange(new Control[] { NewLabel(Properties.Resources.LabelLicense), this.comboHybrid, NewLabel(Properties.Resources.LabelUntil), this.dateDetach, this.buttonDetach, this.buttonReturn, this.buttonRepair });
 
             this.layoutFloating.ColumnCount = 1;
             this.layoutFloating.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));

@@ -143,7 +143,7 @@ namespace JaldeMex.LicenseManager.Utility
             ((System.ComponentModel.ISupportInitialize)this.gridLocal).BeginInit();
             this.layoutLocal.SuspendLayout();
             this.SuspendLayout();
-            this.gridMenuDelete.Text = "Delete";
+            this.gridMenuDelete.Text = Properties.Resources.MenuDeleteText;
             this.gridMenuDelete.Click += new EventHandler(this.GridMenuDelete_Click);
             this.gridMenu.Items.Add(this.gridMenuDelete);
             this.gridLocal.AllowUserToAddRows = false;

@@ -121,15 +121,15 @@ namespace JaldeMex.LicenseManager.Utility
             this.menuMain = new MenuStrip();
             this.tabMain = new TabControl();
             this.donglePanel = new MainPanelDongle();
-            TabPage tabLocal = new TabPage("Local");
-            TabPage tabFloating = new TabPage("Floating");
-            TabPage tabDongle = new TabPage("Dongle");
+            TabPage tabLocal = new TabPage(Properties.Resources.TabLocal);
+            TabPage tabFloating = new TabPage(Properties.Resources.TabFloating);
+            TabPage tabDongle = new TabPage(Properties.Resources.TabDongle);
             this.SuspendLayout();
 
-            this.menuMain.Items.Add(new ToolStripMenuItem("&Tasks...", null, this.MenuWizard_Click));
-            this.menuMain.Items.Add(new ToolStripMenuItem("&Options...", null, this.MenuOptions_Click));
+            this.menuMain.Items.Add(new ToolStripMenuItem(Properties.Resources.MenuTasksText, null, this.MenuWizard_Click));
+            this.menuMain.Items.Add(new ToolStripMenuItem(Properties.Resources.MenuOptionsText, null, this.MenuOptions_Click));
             this.menuMain.Items.Add(new ToolStripMenuItem(Properties.Resources.MenuManageOptFileText, null, this.MenuOptFile_Click));
-            this.menuMain.Items.Add(new ToolStripMenuItem("&Help", null, this.ShowHelp));
+            this.menuMain.Items.Add(new ToolStripMenuItem(Properties.Resources.MenuHelpText, null, this.ShowHelp));
 
             this.localPanel.Dock = DockStyle.Fill;
             this.floatingPanel.Dock = DockStyle.Fill;

@@ -212,7 +212,7 @@ namespace JaldeMex.LicenseManager.Utility
                if (renew)
                {
                   // Automatic renewal needs a duration; the dialog stays open.
-                  UtilityMessage.Show(this, "Enter the maximum duration of each licence with automatic renewal.", MessageBoxIcon.Warning);
+                  UtilityMessage.Show(this, Properties.Resources.MaxDurationMissing, MessageBoxIcon.Warning);
                   IsWindowClose = false;
                   return;
                }

@@ -29,7 +29,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Enter the activation IDs"; }
+            get { return Properties.Resources.DialogCaptionActivationId; }
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelInstruction.AutoSize = true;
             this.labelInstruction.Margin = new Padding(3, 3, 3, 9);
             this.labelInstruction.Name = "labelInstruction";
-            this.labelInstruction.Text = "Enter the activation ID of each licence to activate, one per line:";
+            this.labelInstruction.Text = Properties.Resources.LabelEnterActivationIds;
             // 
             // textIds
             // 

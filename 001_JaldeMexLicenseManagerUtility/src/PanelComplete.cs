@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using ActBrickDotNetWrapper;
@@ -32,7 +33,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Process the response file from the portal"; }
+            get { return Properties.Resources.DialogCaptionComplete; }
         }
 
         /// <summary>
@@ -62,7 +63,7 @@ namespace JaldeMex.LicenseManager.Utility
             }
             if (file.Length > UtilityConstants.FileSizeLimit)
             {
-                UtilityMessage.Show(this, "The response file is larger than 5 MB and cannot be processed.", MessageBoxIcon.Error);
+                UtilityMessage.Show(this, string.Format(CultureInfo.CurrentCulture, Properties.Resources.ResponseFileTooLarge, UtilityConstants.FileSizeLimit / (1024 * 1024)), MessageBoxIcon.Error);
                 return ErrorState.Invalid;
             }
             return ErrorState.Success;
@@ -108,7 +109,7 @@ namespace JaldeMex.LicenseManager.Utility
             {
                 dlg.InitialDirectory = Settings.User.ResponseXmlPath;
                 dlg.FileName = UtilityLiterals.ResponseFile;
-                dlg.Filter = "XML files (*.xml)|*.xml|All files (*.*)|*.*";
+                dlg.Filter = Properties.Resources.FilterXmlFiles;
                 if (dlg.ShowDialog(this) == DialogResult.OK)
                 {
                     this.textFile.Text = dlg.FileName;
@@ -132,7 +133,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelInstruction.Margin = new Padding(3, 3, 3, 9);
             this.labelInstruction.MaximumSize = new Size(580, 0);
             this.labelInstruction.Name = "labelInstruction";
-            this.labelInstruction.Text = "Choose the response file you downloaded from the licence portal, then press Next to process it.";
+            this.labelInstruction.Text = Properties.Resources.LabelChooseResponseFile;
             // 
             // textFile
             // 
@@ -143,7 +144,7 @@ namespace JaldeMex.LicenseManager.Utility
             // 
             this.buttonBrowse.Name = "buttonBrowse";
             this.buttonBrowse.Size = new Size(88, 25);
-            this.buttonBrowse.Text = "Browse...";
+            this.buttonBrowse.Text = Properties.Resources.ButtonBrowse;
             this.buttonBrowse.UseVisualStyleBackColor = true;
             this.buttonBrowse.Click += new EventHandler(this.ButtonBrowse_Click);
             // 

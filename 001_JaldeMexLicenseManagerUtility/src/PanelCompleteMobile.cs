@@ -61,7 +61,7 @@ namespace JaldeMex.LicenseManager.Utility
             // 
             // PanelCompleteMobile
             // 
-            this.labelRequest.Text = "Scan this QR code with your mobile phone, or give the request code to the activation centre:";
+            this.labelRequest.Text = Properties.Resources.LabelScanQrCode;
             this.Controls.Add(this.pictureCode);
             this.Name = "PanelCompleteMobile";
             ((System.ComponentModel.ISupportInitialize)(this.pictureCode)).EndInit();

@@ -137,7 +137,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelRequest.AutoSize = true;
             this.labelRequest.Margin = new System.Windows.Forms.Padding(3, 10, 3, 3);
             this.labelRequest.Name = "labelRequest";
-            this.labelRequest.Text = "Give this request code to the activation centre:";
+            this.labelRequest.Text = Properties.Resources.LabelRequestCode;
             // 
             // textRequest
             // 
@@ -152,7 +152,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelResponse.AutoSize = true;
             this.labelResponse.Margin = new System.Windows.Forms.Padding(3, 20, 3, 3);
             this.labelResponse.Name = "labelResponse";
-            this.labelResponse.Text = "Type the response code you were given, then click Complete:";
+            this.labelResponse.Text = Properties.Resources.LabelResponseCode;
             // 
             // textResponse
             // 
@@ -169,7 +169,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.buttonComplete.Name = "buttonComplete";
             this.buttonComplete.Size = new System.Drawing.Size(105, 28);
             this.buttonComplete.TabIndex = 3;
-            this.buttonComplete.Text = "Complete";
+            this.buttonComplete.Text = Properties.Resources.ButtonComplete;
             this.buttonComplete.UseVisualStyleBackColor = true;
             this.buttonComplete.Click += new System.EventHandler(this.buttonComplete_Click);
             // 

@@ -26,7 +26,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "The wizard has finished"; }
+            get { return Properties.Resources.DialogCaptionFinish; }
         }
 
         /// <summary>
@@ -38,22 +38,22 @@ namespace JaldeMex.LicenseManager.Utility
             base.Show(data);
             if (!string.IsNullOrEmpty(data.LastDenyReason))
             {
-                this.labelInstruction.Text = "The licence service refused the request:";
+                this.labelInstruction.Text = Properties.Resources.LabelRequestRefused;
                 this.textResult.Text = data.LastDenyReason;
             }
             else if (data.FinishedProducts.Length > 0)
             {
-                this.labelInstruction.Text = "These licences were processed:";
+                this.labelInstruction.Text = Properties.Resources.LabelLicensesProcessed;
                 this.textResult.Text = data.FinishedProducts;
             }
             else if (data.RequestFile.Length > 0)
             {
-                this.labelInstruction.Text = "The request file was saved:";
+                this.labelInstruction.Text = Properties.Resources.LabelRequestFileSaved;
                 this.textResult.Text = data.RequestFile;
             }
             else
             {
-                this.labelInstruction.Text = "Press Finish to close the wizard.";
+                this.labelInstruction.Text = Properties.Resources.LabelPressFinish;
                 this.textResult.Text = string.Empty;
             }
             this.textResult.Visible = this.textResult.Text.Length > 0;

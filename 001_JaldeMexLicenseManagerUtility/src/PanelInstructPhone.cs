@@ -30,7 +30,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Instructions for the phone"; }
+            get { return Properties.Resources.DialogCaptionInstructPhone; }
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Upload the request on the licence portal"; }
+            get { return Properties.Resources.DialogCaptionInstructPortal; }
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelRequest.Anchor = AnchorStyles.Left;
             this.labelRequest.AutoSize = true;
             this.labelRequest.Name = "labelRequest";
-            this.labelRequest.Text = "Request file:";
+            this.labelRequest.Text = Properties.Resources.LabelRequestFile;
             // 
             // textRequestFile
             // 
@@ -98,7 +98,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelPortal.Anchor = AnchorStyles.Left;
             this.labelPortal.AutoSize = true;
             this.labelPortal.Name = "labelPortal";
-            this.labelPortal.Text = "Licence portal:";
+            this.labelPortal.Text = Properties.Resources.LabelPortal;
             // 
             // linkPortal
             // 

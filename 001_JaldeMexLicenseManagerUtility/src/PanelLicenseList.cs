@@ -34,7 +34,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Select the licences"; }
+            get { return Properties.Resources.DialogCaptionLicenseList; }
         }
 
         /// <summary>
@@ -61,8 +61,8 @@ namespace JaldeMex.LicenseManager.Utility
             }
 
             this.labelInstruction.Text = this.singleChoice
-                ? "Select the licence to process by phone:"
-                : "Tick the licences to process:";
+                ? Properties.Resources.LabelSelectLicensePhone
+                : Properties.Resources.LabelTickLicenses;
             this.labelUpdate.Visible = data.Task == UtilityTask.Update;
             this.comboUpdate.Visible = data.Task == UtilityTask.Update;
             this.UpdateTargets();
@@ -186,10 +186,10 @@ namespace JaldeMex.LicenseManager.Utility
             this.gridLicenses.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             this.gridLicenses.BackgroundColor = SystemColors.Window;
             this.gridLicenses.Columns.Add(new DataGridViewCheckBoxColumn() { Name = "Select", HeaderText = "", FillWeight = 12 });
-            this.gridLicenses.Columns.Add("ProductName", "Product");
-            this.gridLicenses.Columns.Add("ProductVersion", "Version");
+            this.gridLicenses.Columns.Add("ProductName", Properties.Resources.ColumnHeaderProduct);
+            this.gridLicenses.Columns.Add("ProductVersion", Properties.Resources.ColumnHeaderVersion);
             this.gridLicenses.Columns.Add("ActivationId", Properties.Resources.ActivationId);
-            this.gridLicenses.Columns.Add("ExpirationDate", "Expiration");
+            this.gridLicenses.Columns.Add("ExpirationDate", Properties.Resources.ColumnHeaderExpiration);
             for (int i = 1; i < this.gridLicenses.Columns.Count; i++)
             {
                 this.gridLicenses.Columns[i].ReadOnly = true;
@@ -208,7 +208,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelUpdate.AutoSize = true;
             this.labelUpdate.Margin = new Padding(3, 12, 3, 3);
             this.labelUpdate.Name = "labelUpdate";
-            this.labelUpdate.Text = "Update to:";
+            this.labelUpdate.Text = Properties.Resources.LabelUpdateTo;
             // 
             // comboUpdate
             // 

@@ -51,7 +51,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState result = this.session.BrickInterface.IsValidEmailAddressCheck(this.textMail.Text);
             if (result != ErrorState.Success)
             {
-                UtilityMessage.Show(this, "Enter a valid e-mail address.", MessageBoxIcon.Error);
+                UtilityMessage.Show(this, Properties.Resources.WrongMailAddress, MessageBoxIcon.Error);
             }
             return result;
         }

@@ -32,7 +32,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Select a method"; }
+            get { return Properties.Resources.DialogCaptionMethod; }
         }
 
         /// <summary>

@@ -52,13 +52,13 @@ namespace JaldeMex.LicenseManager.Utility
                 switch (this.session.Task)
                 {
                     case UtilityTask.Return:
-                        return "Returning the licences";
+                        return Properties.Resources.DialogCaptionProcessReturn;
                     case UtilityTask.Repair:
-                        return "Repairing the licences";
+                        return Properties.Resources.DialogCaptionProcessRepair;
                     case UtilityTask.Update:
-                        return "Updating the licences";
+                        return Properties.Resources.DialogCaptionProcessUpdate;
                     default:
-                        return "Activating the licences";
+                        return Properties.Resources.DialogCaptionProcessActivate;
                 }
             }
         }
@@ -176,11 +176,11 @@ namespace JaldeMex.LicenseManager.Utility
                         : string.Format(CultureInfo.InvariantCulture, Properties.Resources.FormatProductNameVersion + Environment.NewLine,
                             product.ProductName, product.ProductVersion);
                 }
-                this.labelResult.Text = "The licence service has processed the request.";
+                this.labelResult.Text = Properties.Resources.LabelRequestProcessed;
             }
             else if (!string.IsNullOrEmpty(this.session.LastDenyReason))
             {
-                this.labelResult.Text = "The licence service refused the request:" + Environment.NewLine + this.session.LastDenyReason;
+                this.labelResult.Text = Properties.Resources.LabelRequestRefused + Environment.NewLine + this.session.LastDenyReason;
             }
             else
             {
@@ -210,7 +210,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelInstruction.AutoSize = true;
             this.labelInstruction.Margin = new Padding(3, 3, 3, 9);
             this.labelInstruction.Name = "labelInstruction";
-            this.labelInstruction.Text = "The request is sent to the licence service. Its steps:";
+            this.labelInstruction.Text = Properties.Resources.LabelProcessSteps;
             // 
             // listStatus
             // 

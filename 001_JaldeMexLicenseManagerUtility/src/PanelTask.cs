@@ -29,7 +29,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// </summary>
         public override string DialogHeader
         {
-            get { return "Select a task"; }
+            get { return Properties.Resources.DialogCaptionTask; }
         }
 
         /// <summary>
@@ -98,11 +98,11 @@ namespace JaldeMex.LicenseManager.Utility
         {
             this.layoutPanel = new FlowLayoutPanel();
             this.labelInstruction = new Label();
-            this.radioActivate = CreateRadio("radioActivate", "Activate licences");
-            this.radioReturn = CreateRadio("radioReturn", "Return licences");
-            this.radioRepair = CreateRadio("radioRepair", "Repair licences");
-            this.radioUpdate = CreateRadio("radioUpdate", "Update licences");
-            this.radioComplete = CreateRadio("radioComplete", "Complete a request with a response file from the portal");
+            this.radioActivate = CreateRadio("radioActivate", Properties.Resources.TaskActivate);
+            this.radioReturn = CreateRadio("radioReturn", Properties.Resources.TaskReturn);
+            this.radioRepair = CreateRadio("radioRepair", Properties.Resources.TaskRepair);
+            this.radioUpdate = CreateRadio("radioUpdate", Properties.Resources.TaskUpdate);
+            this.radioComplete = CreateRadio("radioComplete", Properties.Resources.TaskComplete);
             this.layoutPanel.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -111,7 +111,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.labelInstruction.AutoSize = true;
             this.labelInstruction.Margin = new Padding(3, 3, 3, 9);
             this.labelInstruction.Name = "labelInstruction";
-            this.labelInstruction.Text = "What do you want to do?";
+            this.labelInstruction.Text = Properties.Resources.LabelWhatToDo;
             // 
             // layoutPanel
             // 

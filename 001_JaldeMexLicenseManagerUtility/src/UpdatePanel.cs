@@ -158,12 +158,12 @@ namespace JaldeMex.LicenseManager.Utility
             if (remainTime.Ticks < 0)
             {
                 state.Value = Resources.StateIconDisabled;
-                state.ToolTipText = "Expired";
+                state.ToolTipText = Resources.TooltipExpired;
             }
             else
             {
                 state.Value = Resources.StateIconNotExpired;
-                state.ToolTipText = Resources.TooltipLimited + Environment.NewLine + string.Format(CultureInfo.CurrentCulture, "Expires in {0} day(s)", remainTime.Days);
+                state.ToolTipText = Resources.TooltipLimited + Environment.NewLine + string.Format(CultureInfo.CurrentCulture, Resources.TooltipExpiresInDays, remainTime.Days);
             }
         }
 
@@ -173,7 +173,7 @@ namespace JaldeMex.LicenseManager.Utility
         internal static void ValidateExpiredLicence(bool canDelete, ContextMenuStrip gridMenu, LicenseData item, DataGridViewRow row, DataGridViewImageCell state)
         {
             state.Value = Resources.StateIconDisabled;
-            state.ToolTipText = string.Format(CultureInfo.CurrentCulture, "Expired on {0}", item.ExpirationDate);
+            state.ToolTipText = string.Format(CultureInfo.CurrentCulture, Resources.TooltipExpiredOn, item.ExpirationDate);
             UpdateContextMenuStrip(canDelete, gridMenu, row);
         }
 
@@ -185,7 +185,7 @@ namespace JaldeMex.LicenseManager.Utility
         {
             if (item != null)
             {
-                item.Text = "Delete";
+                item.Text = Resources.MenuDeleteText;
             }
         }
 

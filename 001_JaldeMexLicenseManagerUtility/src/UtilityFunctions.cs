@@ -106,10 +106,10 @@ namespace JaldeMex.LicenseManager.Utility
             using (var dialog = new AssignLicenseDialog(FormType.AssignLicenseReminder))
             {
                 dialog.AssignLicenseReminder(
-                    "Assign your new licenses to your user account.",
-                    "Activation ID(s):" + Environment.NewLine + ids,
-                    "Assign now",
-                    "Close",
+                    Properties.Resources.AssignLicenseReminder,
+                    Properties.Resources.LabelActivationIds + Environment.NewLine + ids,
+                    Properties.Resources.ButtonAssignNow,
+                    Properties.Resources.ButtonClose,
                     uri,
                     uri);
                 if (dialog.ShowDialog(owner) == DialogResult.Yes)
@@ -125,10 +125,10 @@ namespace JaldeMex.LicenseManager.Utility
         /// <param name="closing">True when the tool ends after the message.</param>
         public static void ShowWarningMessage(bool closing)
         {
-            string text = "The connection to the activation server is not secure (no HTTPS).";
+            string text = Properties.Resources.InsecureConnection;
             if (closing)
             {
-                text += Environment.NewLine + "The License Manager will close.";
+                text += Environment.NewLine + Properties.Resources.ToolWillClose;
             }
 
             UtilityMessage.Show(null, text, MessageBoxIcon.Warning);

@@ -151,21 +151,21 @@ namespace JaldeMex.LicenseManager.Utility
             this.flowButtons.Name = "flowButtons";
             this.flowButtons.Padding = new Padding(0, 8, 8, 0);
             this.flowButtons.WrapContents = false;
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Cancel, "Cancel"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Finish, "Finish"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.FinishPhone, "Finish"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.ContinueMaintenance, "Continue"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Continue, "Continue"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Next, "Next >"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Back, "< Back"));
-            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Print, "Print"));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Cancel, Properties.Resources.ButtonCancel));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Finish, Properties.Resources.ButtonFinish));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.FinishPhone, Properties.Resources.ButtonFinish));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.ContinueMaintenance, Properties.Resources.ButtonContinue));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Continue, Properties.Resources.ButtonContinue));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Next, Properties.Resources.ButtonNext));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Back, Properties.Resources.ButtonBack));
+            this.flowButtons.Controls.Add(this.AddButton(ButtonTag.Print, Properties.Resources.ButtonPrint));
             // 
             // buttonHelp
             // 
             this.buttonHelp.Location = new Point(12, 11);
             this.buttonHelp.Name = "buttonHelp";
             this.buttonHelp.Size = new Size(88, 25);
-            this.buttonHelp.Text = "Help";
+            this.buttonHelp.Text = Properties.Resources.ButtonHelp;
             this.buttonHelp.UseVisualStyleBackColor = true;
             this.buttonHelp.Click += new EventHandler(this.ButtonHelp_Click);
             // 

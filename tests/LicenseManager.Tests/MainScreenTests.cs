@@ -87,7 +87,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 DataGridView local = grids[0], floating = grids[1], dongle = grids[2];
                 Assert.Equal(4, local.Rows.Count);
                 Assert.IsType<Icon>(Row(local, "Product ON").Cells[1].Value);
-                Assert.Contains("Expired", Row(local, "Product OLD").Cells[1].ToolTipText);
+                Assert.Equal(string.Format(CultureInfo.CurrentCulture, Properties.Resources.TooltipExpiredOn, DateTime.Today.AddDays(-3).ToString("d", CultureInfo.CurrentCulture)), Row(local, "Product OLD").Cells[1].ToolTipText);
                 Assert.Equal(Properties.Resources.TooltipDisabled, Row(local, "Product OFF").Cells[1].ToolTipText);
                 Assert.Equal(UtilityMessage.UntrustedTooltip(3), Row(local, "Product BAD").Cells[1].ToolTipText);
 
@@ -161,15 +161,15 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 var buttons = DialogWatcher.Descendants(floating.Parent).OfType<Button>().ToList();
                 using (var w = new DialogWatcher(DialogResult.OK))
                 {
-                    buttons.Single(b => b.Text == "Detach").PerformClick();
-                    Assert.Contains("localhost:27010 is not available", w.AllText);
+                    buttons.Single(b => b.Text == Properties.Resources.ButtonDetach).PerformClick();
+                    Assert.Contains(string.Format(CultureInfo.CurrentCulture, Properties.Resources.ServerNotAvailable, "localhost:27010"), w.AllText);
                 }
 
                 floating.Rows[0].Cells[0].Value = true;
-                Assert.True(buttons.Single(b => b.Text == "Return").Enabled);
+                Assert.True(buttons.Single(b => b.Text == Properties.Resources.ButtonReturn).Enabled);
                 using (var w = new DialogWatcher(DialogResult.OK))
                 {
-                    buttons.Single(b => b.Text == "Return").PerformClick();
+                    buttons.Single(b => b.Text == Properties.Resources.ButtonReturn).PerformClick();
                     Assert.Contains(session.BrickInterface.GetErrorText(unchecked((int)0x80000A11), true), w.AllText);
                 }
 
@@ -296,7 +296,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                         return DialogResult.Cancel;
                     };
                     dialog.ShowDialog();
-                    Assert.Contains("maximum duration", w.AllText);
+                    Assert.Contains(Properties.Resources.MaxDurationMissing, w.AllText);
                 }
 
                 Assert.False(File.Exists(dialog.PathToOptFile) && File.ReadAllText(dialog.PathToOptFile).Contains("ACT-R"));

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -253,7 +254,7 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                 Find(wizard, "textFile").Text = big;
                 Press(wizard, ButtonTag.Next);
                 Assert.Equal(DialogId.Complete, session.CurrentDialogId);
-                Assert.Contains("larger than 5 MB", Assert.Single(watcher.Texts));
+                Assert.Contains(string.Format(CultureInfo.CurrentCulture, Properties.Resources.ResponseFileTooLarge, UtilityConstants.FileSizeLimit / (1024 * 1024)), Assert.Single(watcher.Texts));
 
                 Find(wizard, "textFile").Text = response;
                 Press(wizard, ButtonTag.Next);
