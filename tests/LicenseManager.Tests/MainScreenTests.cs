@@ -255,8 +255,8 @@ namespace JaldeMex.LicenseManager.Utility.Tests
 
                 using (var dialog = new ManageOptFile(session))
                 {
-                    Assert.Equal(string.Empty, DialogWatcher.Descendants(dialog).OfType<DataGridView>().Single().Rows[3].Cells[1].Value);
                     var grid = DialogWatcher.Descendants(dialog).OfType<DataGridView>().Single();
+                    Assert.Equal(string.Empty, grid.Rows[3].Cells[1].Value);
                     using (var w = new DialogWatcher(DialogResult.None))
                     {
                         w.Handler = f =>
