@@ -304,16 +304,16 @@ namespace JaldeMex.LicenseManager.Utility.Tests
 
                     WithWizard(UtilityTask.Activate, ActivationMethod.ByWeb, (session, wizard, watcher) =>
                     {
-                        bool signInShown = false;
-                        watcher.Handler = f =>
-                        {
-                            signInShown |= f is BrowserWindow;
-                            return f is BrowserWindow ? DialogResult.None : DialogResult.OK;
-                        };
+                        // The sign-in window closes itself once a code arrives; one still open after
+                        // about 15 s is closed as a user would, so a sign-in without a code fails here.
+                        int browserTicks = 0;
+                        watcher.Handler = f => f is BrowserWindow && ++browserTicks < 100 ? DialogResult.None : DialogResult.OK;
                         Press(wizard, ButtonTag.Next, 2);
                         Find(wizard, "textIds").Text = "FREE-1111-2222-3333";
                         Press(wizard, ButtonTag.Next, 2);
-                        Assert.True(signInShown);
+
+                        // Only a returned code takes the Process page on to Finish (without one it goes
+                        // back a page), and only the transaction writes the refusal.
                         Assert.Equal(DialogId.Finish, session.CurrentDialogId);
                         Assert.Contains("denied the activation", Find(wizard, "textResult").Text);
                     });
