@@ -196,7 +196,6 @@ namespace JaldeMex.LicenseManager.Utility
         {
             if (e.IsSuccess && this.IsAuthCodeReceived)
             {
-                this.IsAuthCodeReceived = false;
                 this.Close();
             }
         }
@@ -252,13 +251,16 @@ namespace JaldeMex.LicenseManager.Utility
             webRequest.Timeout = 10000;
             try
             {
-                if (((HttpWebResponse)webRequest.GetResponse()).StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse())
                 {
-                    isReachable = true;
-                }
-                else
-                {
-                    isReachable = false;
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        isReachable = true;
+                    }
+                    else
+                    {
+                        isReachable = false;
+                    }
                 }
             }
             catch (Exception)

@@ -60,7 +60,7 @@ namespace JaldeMex.LicenseManager.Utility
         {
             StringBuilder hex = new StringBuilder(ba.Length * 2);
             foreach (byte b in ba)
-                hex.Append(b);
+                hex.AppendFormat("{0:x2}", b);
             return hex.ToString();
         }
 

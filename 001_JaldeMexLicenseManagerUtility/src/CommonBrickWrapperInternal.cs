@@ -59,6 +59,7 @@ namespace JaldeMex.LicenseManager.Utility
                         registryValue = dataKey.ToString();
                         foundValue = true;
                     }
+                    serialNumbersinMY.Close();
                 }
             }
 

@@ -208,9 +208,11 @@ namespace JaldeMex.LicenseManager.Utility
                 string filename = cell.Value.ToString();
                 if (System.IO.File.Exists(filename))
                 {
-                    System.IO.StreamReader file = System.IO.File.OpenText(filename);
-                    string content = file.ReadToEnd();
-                    file.Close();
+                    string content;
+                    using (System.IO.StreamReader file = System.IO.File.OpenText(filename))
+                    {
+                        content = file.ReadToEnd();
+                    }
                     textDongleFile.Text = content;
                 }
                 else

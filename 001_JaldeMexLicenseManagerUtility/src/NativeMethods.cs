@@ -39,5 +39,12 @@ namespace JaldeMex.LicenseManager.Utility
         [DllImport("wtsapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
         internal static extern bool WTSQuerySessionInformationW(IntPtr hServer, int sessionId, int wtsInfoClass, out IntPtr ppBuffer, out IntPtr pBytesReturned);
+
+        /// <summary>
+        /// Frees a buffer returned by WTSQuerySessionInformationW.
+        /// </summary>
+        /// <param name="pMemory">The buffer.</param>
+        [DllImport("wtsapi32.dll")]
+        internal static extern void WTSFreeMemory(IntPtr pMemory);
     }
 }

@@ -82,6 +82,9 @@ namespace JaldeMex.LicenseManager.Utility
                             // Check for timeout
                             if (result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(timeout), false))
                             {
+                                // A refused connection completes too; EndConnect then throws and
+                                // the next port is tried.
+                                tcpClient.EndConnect(result);
                                 // return the continuing free port
                                 return port;
                             }

@@ -125,11 +125,11 @@ namespace JaldeMex.LicenseManager.Utility
 
 		/// <summary>
 		/// Rebuilds the combo and check box from the current UI culture and the stored setting
-		/// every time the dialog gains focus.
+		/// when the dialog is shown, so switching windows keeps the user's unsaved choices.
 		/// </summary>
-		protected override void OnActivated(System.EventArgs e)
+		protected override void OnLoad(System.EventArgs e)
 		{
-			base.OnActivated (e);
+			base.OnLoad (e);
 			this.InitControls();
 		}
 

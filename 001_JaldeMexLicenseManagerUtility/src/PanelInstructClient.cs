@@ -19,6 +19,10 @@ namespace JaldeMex.LicenseManager.Utility
     /// </summary>
     SessionData session;
 
+    /// <summary>Drag and drop cursors, loaded once and used by every drag.</summary>
+    private static readonly Cursor DragCursor = new Cursor(typeof(PanelInstructClient), "Resources.DragFile.ico");
+    private static readonly Cursor DropCursor = new Cursor(typeof(PanelInstructClient), "Resources.DropFile.ico");
+
     public PanelInstructClient()
     {
       InitializeComponent();
@@ -38,7 +42,7 @@ namespace JaldeMex.LicenseManager.Utility
         files.Add(session.RequestTempFile);
         d.SetFileDropList(files);
 
-        Cursor.Current = new Cursor(this.GetType(), "Resources.DragFile.ico");
+        Cursor.Current = DragCursor;
 
         FileIcon.DoDragDrop(d, System.Windows.Forms.DragDropEffects.Copy);
       }
@@ -51,17 +55,17 @@ namespace JaldeMex.LicenseManager.Utility
 
       if ((e.Effect & System.Windows.Forms.DragDropEffects.Copy) == DragDropEffects.Copy)
       {
-        Cursor.Current = new Cursor(this.GetType(), "Resources.DropFile.ico");
+        Cursor.Current = DropCursor;
       }
       else
       {
-        Cursor.Current = new Cursor(this.GetType(), "Resources.DragFile.ico");
+        Cursor.Current = DragCursor;
       }
     }
 
     private void buttonSaveXml_Click(object sender, EventArgs e)
     {
-      SaveFileDialog dlg = new SaveFileDialog();
+      using SaveFileDialog dlg = new SaveFileDialog();
       dlg.RestoreDirectory = true;
       dlg.InitialDirectory = Settings.User.RequestXmlPath;
 
@@ -98,9 +102,21 @@ namespace JaldeMex.LicenseManager.Utility
         {
           if (!String.IsNullOrEmpty(session.RequestTempFile))
           {
-            // Overwrites an existing target, then removes the temp file.
-            File.Copy(session.RequestTempFile, f, true);
-            File.Delete(session.RequestTempFile);
+            // Overwrites an existing target, then removes the temp file; a file the user saved
+            // before stays.
+            try
+            {
+              File.Copy(session.RequestTempFile, f, true);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+              UtilityMessage.Show(this, ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
+              return;
+            }
+            if (session.RequestTempFile != session.RequestFile)
+            {
+              File.Delete(session.RequestTempFile);
+            }
             // The folder is deleted only when the path contains ".tmp" and the folder is empty
             // afterwards.
             if (session.RequestTempFile.Contains(".tmp"))
@@ -114,7 +130,7 @@ namespace JaldeMex.LicenseManager.Utility
             }
           }
           // Both paths now point to the saved file, so later drags and saves use it. Saving again
-          // to the same path matches the check above.
+          // to the same path matches the check above; saving elsewhere copies it and keeps it.
           session.RequestFile = f;
           session.RequestTempFile = f;
         }

@@ -14,6 +14,10 @@ namespace JaldeMex.LicenseManager.Utility
     {
         private SessionData session;
 
+        /// <summary>Drag and drop cursors, loaded once and used by every drag.</summary>
+        private static readonly Cursor DragCursor = new Cursor(typeof(PanelInstructManual), "Resources.DragFile.ico");
+        private static readonly Cursor DropCursor = new Cursor(typeof(PanelInstructManual), "Resources.DropFile.ico");
+
         private IContainer components;
         private TableLayoutPanel tableLayoutPanel1;
         private Label label1;
@@ -50,7 +54,7 @@ namespace JaldeMex.LicenseManager.Utility
                 dropList.Add(session.RequestTempFile);
                 data.SetFileDropList(dropList);
                 // Set before DoDragDrop because DoDragDrop does not return until the drag ends.
-                Cursor.Current = new Cursor(GetType(), "Resources.DragFile.ico");
+                Cursor.Current = DragCursor;
                 FileIcon.DoDragDrop(data, DragDropEffects.Copy);
             }
         }
@@ -64,17 +68,17 @@ namespace JaldeMex.LicenseManager.Utility
             // target under the pointer will not accept the file.
             if ((e.Effect & DragDropEffects.Copy) == DragDropEffects.Copy)
             {
-                Cursor.Current = new Cursor(GetType(), "Resources.DropFile.ico");
+                Cursor.Current = DropCursor;
             }
             else
             {
-                Cursor.Current = new Cursor(GetType(), "Resources.DragFile.ico");
+                Cursor.Current = DragCursor;
             }
         }
 
         private void SaveMail_Click(object sender, EventArgs e)
         {
-            var saveFileDialog1 = new SaveFileDialog();
+            using var saveFileDialog1 = new SaveFileDialog();
 
             saveFileDialog1.RestoreDirectory = true;
             saveFileDialog1.InitialDirectory = Settings.User.MailDataPath;
@@ -107,7 +111,7 @@ namespace JaldeMex.LicenseManager.Utility
 
         private void SaveXml_Click(object sender, EventArgs e)
         {
-            var saveFileDialog1 = new SaveFileDialog();
+            using var saveFileDialog1 = new SaveFileDialog();
 
             saveFileDialog1.RestoreDirectory = true;
             saveFileDialog1.InitialDirectory = Settings.User.RequestXmlPath;
@@ -152,9 +156,21 @@ namespace JaldeMex.LicenseManager.Utility
                     if (!string.IsNullOrEmpty(session.RequestTempFile))
                     {
                         // The copy comes before the delete, so the request survives if Copy
-                        // throws. The existing target is overwritten.
-                        System.IO.File.Copy(session.RequestTempFile, xmlName, true);
-                        System.IO.File.Delete(session.RequestTempFile);
+                        // fails; a target that cannot be written is reported. The existing target
+                        // is overwritten. A file the user saved before stays.
+                        try
+                        {
+                            System.IO.File.Copy(session.RequestTempFile, xmlName, true);
+                        }
+                        catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException)
+                        {
+                            UtilityMessage.Show(this, Properties.ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
+                            return;
+                        }
+                        if (session.RequestTempFile != session.RequestFile)
+                        {
+                            System.IO.File.Delete(session.RequestTempFile);
+                        }
                         // The folder is removed only for a ".tmp" path that is now empty. The
                         // non-recursive Directory.Delete would throw on a folder that still holds
                         // files.
@@ -169,8 +185,8 @@ namespace JaldeMex.LicenseManager.Utility
                         }
                     }
 
-                    // From here on, drag and save use the saved file. A second save moves it again
-                    // to the new location.
+                    // From here on, drag and save use the saved file. A second save copies it to
+                    // the new location and keeps it where it was.
                     session.RequestFile = xmlName;
                     session.RequestTempFile = xmlName;
                 }

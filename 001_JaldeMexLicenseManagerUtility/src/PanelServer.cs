@@ -88,9 +88,9 @@ namespace JaldeMex.LicenseManager.Utility
         /// <param name="e">Empty event arguments.</param>
         private void textServer_TextChanged(object sender, EventArgs e)
         {
-            // A trimmed name of six or more characters enables Next under any option. A shorter
-            // one, such as "smtp", disables it only while Server is chosen.
-            if (this.textServer.Text.Trim().Length > 5)
+            // A non-blank name enables Next under any option. A blank one disables it only while
+            // Server is chosen.
+            if (this.textServer.Text.Trim().Length > 0)
             {
                 this.RaiseEnableEvent(true);
             }

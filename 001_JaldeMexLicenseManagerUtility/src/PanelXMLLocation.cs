@@ -77,8 +77,10 @@ namespace JaldeMex.LicenseManager.Utility
             session = data;
 
             // Keeps textFile_TextChanged from reacting while the default path is filled in below;
-            // it is cleared only after the panel is set up.
+            // it is cleared only after the panel is set up. The refilled path is not confirmed
+            // for overwrite yet.
             this.init = true;
+            this.mustAsk = true;
             this.Dock = DockStyle.Fill;
             this.BringToFront();
             this.Visible = true;
@@ -111,15 +113,15 @@ namespace JaldeMex.LicenseManager.Utility
             if (textFile.Visible && textFile.Text.Length > 0 &&
                 session.Method == ActivationMethod.ByPortal)
             {
-                // A non-ASCII path fails here, and every later check is skipped because result is
-                // no longer Success.
-                if (!UtilityFunctions.IsAscii(textFile.Text))
+                // A non-ASCII path, or one with characters no path may hold, fails here, and every
+                // later check is skipped because result is no longer Success.
+                if (!UtilityFunctions.IsAscii(textFile.Text) || textFile.Text.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
                 {
                     result = ErrorState.InvalidRequestFilePath;
                 }
                 // For "C:\Req\ActivationRequest.xml" this gives "C:\Req", the folder offered for
                 // creation.
-                string requestPath = Path.GetDirectoryName(textFile.Text);
+                string requestPath = result == ErrorState.Success ? Path.GetDirectoryName(textFile.Text) : string.Empty;
                 if (!Directory.Exists(requestPath) && (result == ErrorState.Success))
                 {
                     if (UtilityMessage.Show(this, ErrorMessage.DirectoryNotExists, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
@@ -140,6 +142,11 @@ namespace JaldeMex.LicenseManager.Utility
                             Type t = ex.GetType();
                             UtilityMessage.Show(this, ErrorMessage.CreateDirectoryFailed, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                             result = ErrorState.InsufficientAccess;
+                        }
+                        catch (IOException)
+                        {
+                            UtilityMessage.Show(this, ErrorMessage.CreateDirectoryFailed, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                            result = ErrorState.Invalid;
                         }
                     }
                 }

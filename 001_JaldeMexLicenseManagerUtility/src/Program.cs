@@ -180,6 +180,7 @@ namespace JaldeMex.LicenseManager.Utility
                                     if (NativeMethods.WTSQuerySessionInformationW(WTS_CURRENT_SERVER_HANDLE, process.SessionId, WTS_UserName, out pUser, out ptrClient))
                                     {
                                         owner = Marshal.PtrToStringUni(pUser);
+                                        NativeMethods.WTSFreeMemory(pUser);
                                     }
 
                                     if (!string.IsNullOrEmpty(owner) && Environment.UserName.Equals(owner))
@@ -439,9 +440,10 @@ namespace JaldeMex.LicenseManager.Utility
             }
             catch (UnauthorizedAccessException unauth)
             {
-                // Only UnauthorizedAccessException is caught here. Other exceptions go to the
-                // global handlers and end with code 1.
+                // Only UnauthorizedAccessException is caught here; it ends with code 1, as other
+                // exceptions do through the global handlers.
                 CreateProgressLog("Unable to access the path. Access to path or file is denied." + unauth.Message, "INF");
+                Environment.Exit(1);
             }
         }
 					
@@ -513,12 +515,12 @@ namespace JaldeMex.LicenseManager.Utility
             // Without the registry value the level stays at 1. Progress entries are written only
             // at level 5 or above, so by default nothing is logged.
             int logLevel = 1;
-            // Opened read-only from HKLM under the version 02.10 key. The key is not disposed
-            // here.
+            // Opened read-only from HKLM under the version 02.10 key.
             RegistryKey machineKey64 = Registry.LocalMachine.OpenSubKey(productRegistryKey, false);            
             if (machineKey64 != null)
             {
                 object value = machineKey64.GetValue("LogLevel");
+                machineKey64.Close();
                 int regLogLevel;
                 if (value != null && int.TryParse(value.ToString(), out regLogLevel))
                 {

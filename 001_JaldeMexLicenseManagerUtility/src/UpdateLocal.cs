@@ -61,7 +61,7 @@ namespace JaldeMex.LicenseManager.Utility
         internal static void UpdateValueUntrustedLicenseLocal(LicenseData item, bool canDelete, ContextMenuStrip gridMenu, DataGridViewRow row, DataGridViewImageCell state)
         {
             state.Value = Resources.StateIconUntrusted;
-            // Offline licences get the free-licence text and Trial licences the trial text; every
+            // Free-tool licences get the free-licence text and Trial licences the trial text; every
             // other type gets the general untrusted text.
             state.ToolTipText = item.FulfillmentType == FulfillmentType.FreeTool ? UtilityMessage.UntrustedFreeTooltip(item.UntrustedReason) :
                                                                                  item.FulfillmentType == FulfillmentType.Trial ? UtilityMessage.UntrustedTrialTooltip(item.UntrustedReason) :

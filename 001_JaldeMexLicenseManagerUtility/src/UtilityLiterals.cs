@@ -73,7 +73,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// Passing fewer throws FormatException. MailBody above needs four.
         /// </summary>
         public const string FreeToolMailBody = @"MAKE SURE TO ADD THE ATTACHMENT!!{0}Activation ID:{1}{2}{3}{4}Email Address:{5}{6} ";
-        public const string MailCommand = @"mailto:{0} ?subject={1}?body={2}?attachment={3}";
+        public const string MailCommand = @"mailto:{0}?subject={1}&body={2}&attachment={3}";
         public const string AdminPage = @"http://{0}:{1}/dashboard?licenseTab=floating&vendor=mvsn&admin=systeminfo&selected=";
         public const string AdminSignCommand = @"FLEXnet Publisher License Server Manager\lmadmin";
         public const string LicenseAdministrator = "FLEXnet Publisher License Server Manager";

@@ -157,9 +157,11 @@ namespace JaldeMex.LicenseManager.Utility
 
 			if (this.panel != null)
 			{
-				// The old panel is only dropped here. Its EnableButton, ShowButton and ClickButton
-				// handlers stay attached, which is why those handlers compare the sender with
-				// this.panel.
+				// The old panel's handlers are detached here, since the same panel is shown again
+				// on a later visit and subscribes anew.
+                this.panel.EnableButton -= new EventHandler<PanelEventArgs>(Panel_EnableButton);
+                this.panel.ShowButton -= new EventHandler<PanelEventArgs>(Panel_ShowButton);
+                this.panel.ClickButton -= new EventHandler<PanelEventArgs>(Panel_ClickButton);
 				this.panel = null;
 			}
 
@@ -550,8 +552,11 @@ namespace JaldeMex.LicenseManager.Utility
 						load.ShowLoad(this);
 					}
 
-					// The result is not checked, so the jump below happens regardless.
-					this.panel.UpdateSession(this.session);
+					// The page stays when its input cannot be saved to the session.
+					if (this.panel.UpdateSession(this.session) != ErrorState.Success)
+					{
+						return;
+					}
 
 					if ((this.session.Task == UtilityTask.Activate) || (this.session.Task == UtilityTask.Update))
 					{
@@ -797,8 +802,7 @@ namespace JaldeMex.LicenseManager.Utility
 		private void Panel_EnableButton(object sender, PanelEventArgs e)
 		{
 			IPanel panel = sender as IPanel;
-			// Drops requests from pages that are no longer current, since earlier pages keep their
-			// subscriptions.
+			// Drops requests from pages that are no longer current.
 			if ((panel != null) && (panel == this.panel))
 			{
 				this.footer.EnableButton(e.Tag, e.Enable);

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.ServiceModel;
+using WcfOptionfileReaderServiceLibrary;
 using Xunit;
 
 namespace JaldeMex.LicenseManager.Utility.Tests
@@ -61,6 +63,30 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             Assert.DoesNotContain("Failed to auto renew", log);
             Assert.Equal(new[] { Entry("HALF", 10, 2), Entry("FRESH", 30, 25) }, ReadOptionFile());
             File.Delete(OptionFile);
+        }
+
+        /// <summary>The option-file reader service of a licence server.</summary>
+        [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+        public class Reader : IOptFileReader
+        {
+            public string ReadOptFile()
+            {
+                return "INCLUDE f ACTIVATION_ID ACT-HALF #AllowAutomaticRenewal";
+            }
+        }
+
+        [Fact]
+        public void OptionFileIsReadFromTheFirstReaderPortThatAnswers()
+        {
+            // Nothing listens on the first reader port; the service answers on the next one.
+            using (var host = new ServiceHost(new Reader(), new Uri("http://localhost:27013/OptFileReaderService")))
+            {
+                host.AddServiceEndpoint(typeof(IOptFileReader), new BasicHttpBinding(), string.Empty);
+                host.Open();
+                OptionFileReaderResult result = OptionFileReadHelper.ReadOptionFileContent("localhost");
+                Assert.True(result.IsOptionFileReadSuccessful);
+                Assert.Equal(new Reader().ReadOptFile(), result.OptionFileContent);
+            }
         }
 
         private static void RegisterTask()

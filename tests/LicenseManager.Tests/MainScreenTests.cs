@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -132,6 +133,9 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                     {
                         DialogWatcher.Descendants(f).OfType<ComboBox>().Single().SelectedIndex = 2;
                         DialogWatcher.Descendants(f).OfType<CheckBox>().Single().Checked = true;
+                        // The user switches to another window and back before OK (no window
+                        // manager activates windows under Xvfb, so the activation is raised here).
+                        typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { EventArgs.Empty });
                         DialogWatcher.Descendants(f).OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
                         return DialogResult.OK;
                     };

@@ -221,6 +221,8 @@ namespace JaldeMex.LicenseManager.Utility.Tests
             WithWizard(UtilityTask.Return, ActivationMethod.ByMail, (session, wizard, watcher) =>
             {
                 Press(wizard, ButtonTag.Next);
+                Find(wizard, "textServer").Text = "smtp";
+                Assert.True(DialogWatcher.Descendants(Footer(wizard)).Single(b => Equals(b.Tag, ButtonTag.Next)).Enabled);
                 Find(wizard, "textServer").Text = "127.0.0.1";
                 Find(wizard, "textPort").Text = port.ToString();
                 Find(wizard, "textRecipient").Text = "typed@example.com";

@@ -317,6 +317,18 @@ namespace JaldeMex.LicenseManager.Utility.Tests
                         Assert.Equal(DialogId.Finish, session.CurrentDialogId);
                         Assert.Contains("denied the activation", Find(wizard, "textResult").Text);
                     });
+
+                    // A second sign-in in the same run gets its code too.
+                    string code = null;
+                    int ticks = 0;
+                    using (var watcher = new DialogWatcher(DialogResult.None) { Handler = f => ++ticks < 100 ? DialogResult.None : DialogResult.OK })
+                    using (var browser = new BrowserWindow(Settings.General.IdmsUri, Settings.General.IdmsCallbackUri))
+                    {
+                        browser.AuthCodeReceived += c => code = c;
+                        browser.ShowDialog();
+                    }
+
+                    Assert.False(string.IsNullOrEmpty(code));
                 }
                 finally
                 {
