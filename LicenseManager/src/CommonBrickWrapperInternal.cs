@@ -47,19 +47,19 @@ namespace JaldeMex.LicenseManager.Utility
             {
                 // The regsam argument is not used here; the key is read in the process's own
                 // registry view.
-                RegistryKey serialNumbersinMY = keyType.OpenSubKey(registryPath, false);
-                if (serialNumbersinMY != null)
+                RegistryKey subKey = keyType.OpenSubKey(registryPath, false);
+                if (subKey != null)
                 {
-                    object dataKey = null;
-                    dataKey = serialNumbersinMY.GetValue(registryField);
-                    if (dataKey != null)
+                    object value = null;
+                    value = subKey.GetValue(registryField);
+                    if (value != null)
                     {
                         // Non-string values come back through ToString, so a DWORD of 5 reads as
                         // "5".
-                        registryValue = dataKey.ToString();
+                        registryValue = value.ToString();
                         foundValue = true;
                     }
-                    serialNumbersinMY.Close();
+                    subKey.Close();
                 }
             }
 
