@@ -57,14 +57,14 @@ namespace JaldeMex.LicenseManager.Utility
                     //for update there is a list of tuples fulfillmentid -> updateId
                     foreach (var t in words[1].Split(new string[] { ";", " " }, StringSplitOptions.RemoveEmptyEntries))
                     {
-                        string[] words2 = null;
-                        words2 = t.Split(new string[] { ",", " " }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] idParts = null;
+                        idParts = t.Split(new string[] { ",", " " }, StringSplitOptions.RemoveEmptyEntries);
                         // Exactly two parts are required and anything else is skipped, which keeps
                         // FulfillmentIds and UpdateIds aligned by index.
-                        if (words2.GetUpperBound(0) == 1)
+                        if (idParts.GetUpperBound(0) == 1)
                         {
-                            loadRequest.FulfillmentIds.Add(words2[0]);
-                            loadRequest.UpdateIds.Add(words2[1]);
+                            loadRequest.FulfillmentIds.Add(idParts[0]);
+                            loadRequest.UpdateIds.Add(idParts[1]);
                         }
                     }
 
