@@ -616,7 +616,7 @@ namespace JaldeMex.LicenseManager.Utility
         private LicenseCollection GetAllLicenses()
         {
             LicenseCollection licenses = new LicenseCollection();
-            Collection<StoredRequest> storedRequest = new Collection<StoredRequest>();
+            Collection<StoredRequest> storedRequests = new Collection<StoredRequest>();
             // Nothing is queried unless the brick initialised successfully. An empty collection
             // comes back in that case.
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
@@ -647,7 +647,7 @@ namespace JaldeMex.LicenseManager.Utility
                 {
                     for (int i = 0; i < size; i++)
                     {
-                        BrickHelper.ProcessStoreRequestResult(storedRequest, storedRequestInfos[i]);
+                        BrickHelper.ProcessStoreRequestResult(storedRequests, storedRequestInfos[i]);
                     }
                 }
 
@@ -685,7 +685,7 @@ namespace JaldeMex.LicenseManager.Utility
                             }
 
                             // Map the stored request reference numbers
-                            foreach (var storeRequest in storedRequest)
+                            foreach (var storeRequest in storedRequests)
                             {
                                 BrickHelper.MapFulfillmentIdsWithStoredRequest(license, storeRequest);
                                 // A license maps to at most one stored request; the first match
@@ -2136,41 +2136,41 @@ namespace JaldeMex.LicenseManager.Utility
         public string GetDenyReason(int id)
         {
             bool res;
-            string product = string.Empty;
+            string reason = string.Empty;
             string text = string.Empty;
-            uint idd = (uint)id;
-            res = this.BrickWrapper.ActGetResourceText(idd, out product);
-            if (string.IsNullOrEmpty(product) || !res)
+            uint resourceId = (uint)id;
+            res = this.BrickWrapper.ActGetResourceText(resourceId, out reason);
+            if (string.IsNullOrEmpty(reason) || !res)
             {
                 // When the id has no text of its own, a generic resource is fetched instead. Any
                 // "%s" in that resource is filled with the decimal id, so the id still appears in
                 // the message.
-                res = this.BrickWrapper.ActGetResourceText(36891u, out product);
-                if (res && !string.IsNullOrEmpty(product) && product.Contains("%s"))
+                res = this.BrickWrapper.ActGetResourceText(36891u, out reason);
+                if (res && !string.IsNullOrEmpty(reason) && reason.Contains("%s"))
                 {
-                    product = product.Replace("%s", idd.ToString(CultureInfo.InvariantCulture));
+                    reason = reason.Replace("%s", resourceId.ToString(CultureInfo.InvariantCulture));
                 }
             }
 
-            if (string.IsNullOrEmpty(product) || !res)
+            if (string.IsNullOrEmpty(reason) || !res)
             {
                 text = string.Format(
                     CultureInfo.InvariantCulture,
                     "{0} ({1})",
                     Resources.UnknownDenyReason,
-                    idd);
+                    resourceId);
             }
-            else if (product.Contains(idd.ToString(CultureInfo.InvariantCulture)))
+            else if (reason.Contains(resourceId.ToString(CultureInfo.InvariantCulture)))
             {
-                text = product;
+                text = reason;
             }
             else
             {
                 text = string.Format(
                     CultureInfo.InvariantCulture,
                     "{0} ({1})",
-                    product,
-                    idd);
+                    reason,
+                    resourceId);
             }
 
             return text;
@@ -2221,15 +2221,15 @@ namespace JaldeMex.LicenseManager.Utility
         {
             bool res;
             string resource = string.Empty;
-            uint idd = (uint)resourceId;
+            uint textId = (uint)resourceId;
             if (addOffset)
             {
                 // Only corporate credit transfers pass addOffset. The fallback text records the
                 // base id and the offset apart, e.g. resourceId 5 gives "<unknown> 5+40960".
-                idd += 40960u;
+                textId += 40960u;
             }
 
-            res = this.BrickWrapper.ActGetResourceText(idd, out resource);
+            res = this.BrickWrapper.ActGetResourceText(textId, out resource);
 
             if (addOffset)
             {
