@@ -951,8 +951,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Activate;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Activate.ToString();
                 string storageReference = string.Empty;
 
                 // logic for grouping the requestID's based on each tool activation
@@ -1034,8 +1033,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Return;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Return.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
                 // When the first license already belongs to a stored request, that request is
@@ -1149,8 +1147,7 @@ namespace JaldeMex.LicenseManager.Utility
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
                 // Updates are sent as activate actions, using each license's update ID.
-                UtilityTask jobType = UtilityTask.Activate;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Activate.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
                 bool createNew = true;
@@ -1239,8 +1236,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Repair;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Repair.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
 
@@ -1310,9 +1306,7 @@ namespace JaldeMex.LicenseManager.Utility
             // fulfillment.
             foreach (LicenseData license in products)
             {
-                string fulfillmentId = license.FulfillmentId;
-
-                this.WrapperResult = (int)this.BrickWrapper.ActDeleteFulfillment(fulfillmentId);
+                this.WrapperResult = (int)this.BrickWrapper.ActDeleteFulfillment(license.FulfillmentId);
                 if (this.WrapperResult != (int)ErrorState.Success)
                 {
                     retValue = ErrorState.BrickFailed;
@@ -1463,8 +1457,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Activate;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Activate.ToString();
                 string storageReference = string.Empty;
 
                 // logic for grouping the requestID's based on each tool activation
@@ -1546,8 +1539,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Return;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Return.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
                 bool createNew = true;
@@ -1638,8 +1630,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Activate;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Activate.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
                 bool createNew = true;
@@ -1733,8 +1724,7 @@ namespace JaldeMex.LicenseManager.Utility
             ErrorState retValue = ErrorState.Success;
             if (this.BrickWrapper != null && this.WrapperResult == (int)ErrorState.Success)
             {
-                UtilityTask jobType = UtilityTask.Repair;
-                string utilTask = jobType.ToString();
+                string utilTask = UtilityTask.Repair.ToString();
                 string storageReference = string.Empty;
                 bool isFirstUpdateID = true;
 
@@ -2106,8 +2096,7 @@ namespace JaldeMex.LicenseManager.Utility
                         }
                         else if (resource.Contains("%s"))
                         {
-                            string orderReference = resource.Replace("%s", names);
-                            text = string.Format(CultureInfo.InvariantCulture, "{0} {1}", actionText, orderReference);
+                            text = string.Format(CultureInfo.InvariantCulture, "{0} {1}", actionText, resource.Replace("%s", names));
                         }
                         else
                         {
