@@ -321,8 +321,8 @@ namespace JaldeMex.LicenseManager.Utility
         {
             if (ProcessFinished != null)
             {
-                Delegate[] d = ProcessFinished.GetInvocationList();
-                if (d != null && d[0] .Target != null)
+                Delegate[] handlers = ProcessFinished.GetInvocationList();
+                if (handlers != null && handlers[0] .Target != null)
                 {
                     ProcessFinished(this, new PanelEventArgs(tag, value));
                 }
