@@ -512,7 +512,7 @@ namespace JaldeMex.LicenseManager.Utility
                     {
                         ((IPanelProcess)this.panel).StopProcess();
                         // Rearms IsCloseDialog so the Cancel below closes the dialog.
-                        DeletePendingRequest();
+                        RearmCloseDialog();
                     }
                     if (IsCloseDialog == true)
                     {
@@ -600,7 +600,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <summary>
         /// Only rearms the flag; the caller ignores the result.
         /// </summary>
-        private bool DeletePendingRequest()
+        private bool RearmCloseDialog()
         {
             IsCloseDialog = true;
             return IsCloseDialog;
