@@ -29,14 +29,14 @@ namespace JaldeMex.LicenseManager.Utility
         /// <summary>
         /// This will bring the main window to front.
         /// </summary>
-        /// <param name="bProcess">Process.</param>
-        private static void BringMainWindowToFront(Process bProcess)
+        /// <param name="process">Process.</param>
+        private static void BringMainWindowToFront(Process process)
         {
             // Does nothing for a null process, and only restores the window when it is minimized;
             // a window that is open but hidden behind others is left where it is.
-            if (bProcess != null)
+            if (process != null)
             {
-                var handle = bProcess.MainWindowHandle;
+                var handle = process.MainWindowHandle;
                 if (NativeMethods.IsIconic(handle))
                 {
                     NativeMethods.ShowWindow(handle, (int)ShowWindowEnum.Restore);
@@ -173,11 +173,11 @@ namespace JaldeMex.LicenseManager.Utility
                                 if (process.Id != current.Id)
                                 {
                                     IntPtr pUser;
-                                    IntPtr ptrClient;
+                                    IntPtr bytesReturned;
                                     // The owner is looked up by the other process's Windows
                                     // session. Only a match with this user's name lets this launch
                                     // hand over focus and return quietly.
-                                    if (NativeMethods.WTSQuerySessionInformationW(WTS_CURRENT_SERVER_HANDLE, process.SessionId, WTS_UserName, out pUser, out ptrClient))
+                                    if (NativeMethods.WTSQuerySessionInformationW(WTS_CURRENT_SERVER_HANDLE, process.SessionId, WTS_UserName, out pUser, out bytesReturned))
                                     {
                                         owner = Marshal.PtrToStringUni(pUser);
                                         NativeMethods.WTSFreeMemory(pUser);
@@ -315,9 +315,9 @@ namespace JaldeMex.LicenseManager.Utility
                                         // The reminder shows in the taskbar only for command-line
                                         // starts, where no main window exists for it to sit
                                         // behind.
-                                        using (ConnectionReminder cn = new ConnectionReminder(session.Task) { StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = session.CommandLine.Used })
+                                        using (ConnectionReminder reminder = new ConnectionReminder(session.Task) { StartPosition = FormStartPosition.CenterParent, ShowInTaskbar = session.CommandLine.Used })
                                         {
-                                            reminderResult = cn.ShowDialog(null);
+                                            reminderResult = reminder.ShowDialog(null);
                                         }
                                     }
                                 }
@@ -516,11 +516,11 @@ namespace JaldeMex.LicenseManager.Utility
             // at level 5 or above, so by default nothing is logged.
             int logLevel = 1;
             // Opened read-only from HKLM under the version 02.10 key.
-            RegistryKey machineKey64 = Registry.LocalMachine.OpenSubKey(productRegistryKey, false);            
-            if (machineKey64 != null)
+            RegistryKey machineKey = Registry.LocalMachine.OpenSubKey(productRegistryKey, false);            
+            if (machineKey != null)
             {
-                object value = machineKey64.GetValue("LogLevel");
-                machineKey64.Close();
+                object value = machineKey.GetValue("LogLevel");
+                machineKey.Close();
                 int regLogLevel;
                 if (value != null && int.TryParse(value.ToString(), out regLogLevel))
                 {
