@@ -79,7 +79,7 @@ namespace JaldeMex.LicenseManager.Utility
                 var cmd = new CommandLineClass(args);
                 // A language of 0 on the command line means none was given, so the saved user
                 // setting is used instead. The value is an LCID, such as 1033 or 1031.
-                var language = Convert.ToInt32(cmd.Language == 0 ? Settings.User.Language : cmd.Language, CultureInfo.InvariantCulture);
+                var language = Convert.ToInt32(cmd.Language == ToolLanguage.Undefined ? Settings.User.Language : cmd.Language, CultureInfo.InvariantCulture);
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo(language);
 
                 //// Aspose License: https://www.aspose.com/products/licensing-options
