@@ -70,9 +70,9 @@ namespace JaldeMex.LicenseManager.Utility
                             ErrorState validResult = ErrorState.Success;
                             // The address is checked in English whatever language was requested,
                             // and the wrapper is disposed straight after.
-                            using (BrickWrapperInterface rbwi = new BrickWrapperInterface(ToolLanguage.English))
+                            using (BrickWrapperInterface brickWrapper = new BrickWrapperInterface(ToolLanguage.English))
                             {
-                                validResult = rbwi.IsValidEmailAddressCheck(split[1]);
+                                validResult = brickWrapper.IsValidEmailAddressCheck(split[1]);
                             }
                             if (validResult != ErrorState.Success)
                             {
