@@ -310,11 +310,11 @@ namespace JaldeMex.LicenseManager.Utility
                     }
 
                     File.Delete(lmLocalPath);
-                    foreach (string content1 in content)
+                    foreach (string line in content)
                     {
-                        if (!contentRemove.Contains(content1))
+                        if (!contentRemove.Contains(line))
                         {
-                            File.AppendAllText(tmpPath, content1 + "\n");
+                            File.AppendAllText(tmpPath, line + "\n");
                             removeTaskScheduler = false;
                         }
                     }
