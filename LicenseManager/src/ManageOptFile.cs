@@ -86,10 +86,10 @@ namespace JaldeMex.LicenseManager.Utility
             // A missing or unreadable file leaves OptionString empty, so no row is prefilled.
             if (File.Exists(PathToOptFile))
             {
-               using (StreamReader sw = new StreamReader(PathToOptFile))
+               using (StreamReader reader = new StreamReader(PathToOptFile))
                {
                   // Appends rather than replaces; this runs once, from the constructor.
-                  OptionString.Append(sw.ReadToEnd());
+                  OptionString.Append(reader.ReadToEnd());
                }
             }
          }
@@ -102,13 +102,13 @@ namespace JaldeMex.LicenseManager.Utility
       /// <summary>
       /// Updates the local licences in the grid
       /// </summary>
-      /// <param name="CurrentFloatingServers"></param>
-      private void UpdateGrid(LicenseCollection CurrentFloatingServers)
+      /// <param name="localLicenses"></param>
+      private void UpdateGrid(LicenseCollection localLicenses)
       {
          // Clearing first keeps a refill from duplicating rows.
          GridServerForOptFile.Rows.Clear();
          int i;
-         foreach (LicenseData feature in CurrentFloatingServers)
+         foreach (LicenseData feature in localLicenses)
          {
             // Concurrent licenses are not listed, so only the other fulfillment types get opt file
             // entries here.
@@ -126,22 +126,22 @@ namespace JaldeMex.LicenseManager.Utility
                {
                   // Splitting on '\n' keeps a trailing '\r' on CRLF lines; the Split('\r'),
                   // Split('#') and Trim calls below strip what is left around the number.
-                  string[] strOption = OptionString.ToString().Split('\n');
-                  for (int index = 0; index < strOption.Length; index++)
+                  string[] optionLines = OptionString.ToString().Split('\n');
+                  for (int index = 0; index < optionLines.Length; index++)
                   {
-                     if (strOption[index].Contains(feature.ActivationId))
+                     if (optionLines[index].Contains(feature.ActivationId))
                      {
                         try
                         {
-                           int indexOfActivation = strOption[index].IndexOf(feature.ActivationId, StringComparison.InvariantCulture);
-                           int indexOfRenewalString = strOption[index].IndexOf(" #AllowAutomaticRenewal", StringComparison.InvariantCulture);
+                           int indexOfActivation = optionLines[index].IndexOf(feature.ActivationId, StringComparison.InvariantCulture);
+                           int indexOfRenewalString = optionLines[index].IndexOf(" #AllowAutomaticRenewal", StringComparison.InvariantCulture);
                            // Takes the text after the activation id up to the line's end, minus
                            // the marker's length when the marker is present. For "ID1 30
                            // #AllowAutomaticRenewal" the id ends at 3 and the line is 29 long, so
                            // Substring(3, 29-3-23) gives " 30", read as 30. The marker is expected
                            // after the id; otherwise Substring throws and the catch leaves the
                            // row's cells empty.
-                           string[] durationString = strOption[index].Substring(Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length), indexOfRenewalString == -1 ? strOption[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length)) : strOption[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length) + Convert.ToInt32(" #AllowAutomaticRenewal".Length))).Split('\r');
+                           string[] durationString = optionLines[index].Substring(Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length), indexOfRenewalString == -1 ? optionLines[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length)) : optionLines[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length) + Convert.ToInt32(" #AllowAutomaticRenewal".Length))).Split('\r');
                            if (durationString.Length > 0)
                            {
                               int durationvalue;
@@ -261,10 +261,10 @@ namespace JaldeMex.LicenseManager.Utility
             // Removing before adding keeps LostFocus from being attached twice when the same
             // control is reused.
             e.Control.LostFocus -= new EventHandler(GridServerForOptFile_LostFocus);
-            if (e.Control is TextBox txtLicenseCount)
+            if (e.Control is TextBox txtMaxDuration)
             {
-               txtLicenseCount.KeyPress += MaxDuration_KeyPress;
-               txtLicenseCount.LostFocus += new EventHandler(GridServerForOptFile_LostFocus);
+               txtMaxDuration.KeyPress += MaxDuration_KeyPress;
+               txtMaxDuration.LostFocus += new EventHandler(GridServerForOptFile_LostFocus);
             }
          }
       }
