@@ -141,7 +141,7 @@ namespace JaldeMex.LicenseManager.Utility
                            // Substring(3, 29-3-23) gives " 30", read as 30. The marker is expected
                            // after the id; otherwise Substring throws and the catch leaves the
                            // row's cells empty.
-                           string[] durationString = optionLines[index].Substring(Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length), indexOfRenewalString == -1 ? optionLines[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length)) : optionLines[index].Length - (Convert.ToInt32(indexOfActivation) + Convert.ToInt32(feature.ActivationId.Length) + Convert.ToInt32(" #AllowAutomaticRenewal".Length))).Split('\r');
+                           string[] durationString = optionLines[index].Substring(indexOfActivation + feature.ActivationId.Length, indexOfRenewalString == -1 ? optionLines[index].Length - (indexOfActivation + feature.ActivationId.Length) : optionLines[index].Length - (indexOfActivation + feature.ActivationId.Length + " #AllowAutomaticRenewal".Length)).Split('\r');
                            if (durationString.Length > 0)
                            {
                               int durationvalue;
