@@ -115,7 +115,7 @@ namespace JaldeMex.LicenseManager.Utility
         {
             ChannelFactory<IOptFileReader> channelFactory = null;
 
-            EndpointAddress epAddrWithShortTimeout = null;
+            EndpointAddress endpointAddress = null;
 
             using (channelFactory = new ChannelFactory<IOptFileReader>(new BasicHttpBinding()))
             {
@@ -123,8 +123,8 @@ namespace JaldeMex.LicenseManager.Utility
 
                 try
                 {
-                    epAddrWithShortTimeout = new EndpointAddress(ELSUrl);
-                    string optionfileContent = channelFactory.CreateChannel(epAddrWithShortTimeout).ReadOptFile();
+                    endpointAddress = new EndpointAddress(ELSUrl);
+                    string optionfileContent = channelFactory.CreateChannel(endpointAddress).ReadOptFile();
                     channelFactory.Close();
                     optionFileReaderResult.IsOptionFileReadSuccessful = true;
                     optionFileReaderResult.OptionFileContent = optionfileContent;
