@@ -114,8 +114,7 @@ namespace JaldeMex.LicenseManager.Utility
 		private bool SaveChanges()
 		{
 			ToolLanguage oldLanguage = Settings.User.Language;
-			int index = this.comboLanguage.SelectedIndex;
-			Settings.User.Language = languages[index].ValueElement;
+			Settings.User.Language = languages[this.comboLanguage.SelectedIndex].ValueElement;
 			Settings.User.ForceOfflineMethods = chk_ForceOfflineMethods.Checked;
 			return true;
 		}
@@ -176,8 +175,7 @@ namespace JaldeMex.LicenseManager.Utility
 			}
 			else
 			{
-				string message = ErrorMessage.PathDoesNotExist + Environment.NewLine + corporateLicensePath;
-				UtilityMessage.Show(this, message, MessageBoxIcon.Error);
+				UtilityMessage.Show(this, ErrorMessage.PathDoesNotExist + Environment.NewLine + corporateLicensePath, MessageBoxIcon.Error);
 				return;
 			}
 		}
