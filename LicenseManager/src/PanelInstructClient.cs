@@ -37,14 +37,14 @@ namespace JaldeMex.LicenseManager.Utility
     {
       if (e.Button == MouseButtons.Left)
       {
-        DataObject d = new DataObject();
+        DataObject dragData = new DataObject();
         StringCollection files = new StringCollection();
         files.Add(session.RequestTempFile);
-        d.SetFileDropList(files);
+        dragData.SetFileDropList(files);
 
         Cursor.Current = DragCursor;
 
-        FileIcon.DoDragDrop(d, System.Windows.Forms.DragDropEffects.Copy);
+        FileIcon.DoDragDrop(dragData, System.Windows.Forms.DragDropEffects.Copy);
       }
     }
 
@@ -96,9 +96,9 @@ namespace JaldeMex.LicenseManager.Utility
       DialogResult result = dlg.ShowDialog(this);
       if (result == DialogResult.OK)
       {
-        string f = dlg.FileName;
+        string target = dlg.FileName;
         // if target file != temp file --> save output file and remove temp file
-        if (String.Compare(f, session.RequestTempFile, StringComparison.OrdinalIgnoreCase) != 0)
+        if (String.Compare(target, session.RequestTempFile, StringComparison.OrdinalIgnoreCase) != 0)
         {
           if (!String.IsNullOrEmpty(session.RequestTempFile))
           {
@@ -106,7 +106,7 @@ namespace JaldeMex.LicenseManager.Utility
             // before stays.
             try
             {
-              File.Copy(session.RequestTempFile, f, true);
+              File.Copy(session.RequestTempFile, target, true);
             }
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
@@ -131,8 +131,8 @@ namespace JaldeMex.LicenseManager.Utility
           }
           // Both paths now point to the saved file, so later drags and saves use it. Saving again
           // to the same path matches the check above; saving elsewhere copies it and keeps it.
-          session.RequestFile = f;
-          session.RequestTempFile = f;
+          session.RequestFile = target;
+          session.RequestTempFile = target;
         }
       }
     }

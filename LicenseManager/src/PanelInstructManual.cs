@@ -90,12 +90,12 @@ namespace JaldeMex.LicenseManager.Utility
 
             if (result == DialogResult.OK)
             {
-                string txtName;
+                string mailFile;
                 ErrorState code = ErrorState.Success;
 
-                txtName = saveFileDialog1.FileName;
+                mailFile = saveFileDialog1.FileName;
 
-                code = UtilityMail.CreateMailFile(session, txtName);
+                code = UtilityMail.CreateMailFile(session, mailFile);
                 if (code != ErrorState.Success)
                 {
                     UtilityMessage.Show(this, Properties.ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
@@ -104,7 +104,7 @@ namespace JaldeMex.LicenseManager.Utility
                 {
                     // The folder is remembered only after the file was written. A failed save
                     // leaves the next dialog's start folder unchanged.
-                    Settings.User.MailDataPath = System.IO.Path.GetDirectoryName(txtName);
+                    Settings.User.MailDataPath = System.IO.Path.GetDirectoryName(mailFile);
                 }
             }
         }
