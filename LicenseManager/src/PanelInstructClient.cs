@@ -93,8 +93,7 @@ namespace JaldeMex.LicenseManager.Utility
       dlg.Filter = Resources.FilterAnyRequestXml;
       dlg.AddExtension = true;
 
-      DialogResult result = dlg.ShowDialog(this);
-      if (result == DialogResult.OK)
+      if (dlg.ShowDialog(this) == DialogResult.OK)
       {
         string target = dlg.FileName;
         // if target file != temp file --> save output file and remove temp file

@@ -86,17 +86,13 @@ namespace JaldeMex.LicenseManager.Utility
             saveFileDialog1.Filter = Properties.Resources.FilterTextFiles;
             saveFileDialog1.AddExtension = true;
 
-            DialogResult result = saveFileDialog1.ShowDialog(this);
-
-            if (result == DialogResult.OK)
+            if (saveFileDialog1.ShowDialog(this) == DialogResult.OK)
             {
                 string mailFile;
-                ErrorState code = ErrorState.Success;
 
                 mailFile = saveFileDialog1.FileName;
 
-                code = UtilityMail.CreateMailFile(session, mailFile);
-                if (code != ErrorState.Success)
+                if (UtilityMail.CreateMailFile(session, mailFile) != ErrorState.Success)
                 {
                     UtilityMessage.Show(this, Properties.ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
                 }
@@ -142,9 +138,7 @@ namespace JaldeMex.LicenseManager.Utility
             saveFileDialog1.Filter = Properties.Resources.FilterAnyRequestXml;
             saveFileDialog1.AddExtension = true;
 
-            DialogResult result = saveFileDialog1.ShowDialog(this);
-
-            if (result == DialogResult.OK)
+            if (saveFileDialog1.ShowDialog(this) == DialogResult.OK)
             {
                 string xmlName;
                 xmlName = saveFileDialog1.FileName;

@@ -135,9 +135,7 @@ namespace JaldeMex.LicenseManager.Utility
       /// <returns></returns>
       public override ErrorState UpdateSession(SessionData data)
       {
-         ErrorState error = ErrorState.Success;
-
-         return error;
+         return ErrorState.Success;
       }
    }
 }
