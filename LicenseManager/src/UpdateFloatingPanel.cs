@@ -145,14 +145,14 @@ namespace JaldeMex.LicenseManager.Utility
                 }
                 // retrieves the original name from the license server list
                 string friendlyName = source;
-                foreach (LicenseServer item1 in floatingServers)
+                foreach (LicenseServer server in floatingServers)
                 {
                     // A server matched by AddressName supplies the displayed name, and item.Origin
                     // takes its configured "host:port". If several servers match, the last one wins.
-                    if (item1.AddressName == friendlyName)
+                    if (server.AddressName == friendlyName)
                     {
-                        friendlyName = item1.DisplayName.Split(':').FirstOrDefault();
-                        item.Origin = item1.DisplayName;
+                        friendlyName = server.DisplayName.Split(':').FirstOrDefault();
+                        item.Origin = server.DisplayName;
                     }
                 }
                 // Shown as "ip (name)"; an unresolved host gives " (name)".
