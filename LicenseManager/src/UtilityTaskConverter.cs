@@ -45,36 +45,36 @@ namespace JaldeMex.LicenseManager.Utility
             if (str != null)
             {
                 // A string that matches no task name returns None rather than throwing.
-                UtilityTask type = UtilityTask.None;
+                UtilityTask task = UtilityTask.None;
 
                 // "Activate License"
                 if (str.Equals(UtilityTask.Activate.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
-                    type = UtilityTask.Activate;
+                    task = UtilityTask.Activate;
                 }
 
                 // "Return License"
                 if (str.Equals(UtilityTask.Return.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
-                    type = UtilityTask.Return;
+                    task = UtilityTask.Return;
                 }
                 else if (str.Equals(UtilityTask.Update.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     // "Upload Return File"
-                    type = UtilityTask.Update;
+                    task = UtilityTask.Update;
                 }
                 else if (str.Equals(UtilityTask.Repair.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     // "Repair Activation File"
-                    type = UtilityTask.Repair;
+                    task = UtilityTask.Repair;
                 }
                 else if (str.Equals(UtilityTask.Complete.ToString(), StringComparison.OrdinalIgnoreCase))
                 {
                     // "Complete Return"
-                    type = UtilityTask.Complete;
+                    task = UtilityTask.Complete;
                 }
 
-                return type;
+                return task;
             }
 
             return base.ConvertFrom(context, culture, value);
