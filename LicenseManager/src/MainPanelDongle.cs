@@ -201,8 +201,7 @@ namespace JaldeMex.LicenseManager.Utility
             }
 
             // currently only one item may be selected
-            DataGridViewRow selectedRow = GridDongels.SelectedRows[0];
-            DataGridViewCell cell = selectedRow.Cells[1];
+            DataGridViewCell cell = GridDongels.SelectedRows[0].Cells[1];
             if (cell.Value != null)
             {
                 string filename = cell.Value.ToString();
