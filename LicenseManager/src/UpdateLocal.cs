@@ -80,7 +80,7 @@ namespace JaldeMex.LicenseManager.Utility
             state.Value = Resources.StateIconDisabled;
             // UntrustedReason 7 shows only the disabled text. Any other value appends the
             // untrusted explanation on a new line.
-            state.ToolTipText = item.UntrustedReason == 7 ? Resources.TooltipDisabled :
+            state.ToolTipText = item.UntrustedReason == UtilityConstants.FullyTrustedBits ? Resources.TooltipDisabled :
             Resources.TooltipDisabled + System.Environment.NewLine + UtilityMessage.UntrustedTooltip(item.UntrustedReason);
             row = UpdateContextMenuStrip(canDelete, gridMenu, row);
         }
