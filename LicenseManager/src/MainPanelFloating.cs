@@ -302,7 +302,7 @@ namespace JaldeMex.LicenseManager.Utility
             this.textAddress.Width = 140;
             this.textPort.Width = 50;
             this.textPort.Text = UtilityLiterals.DefaultServerPort;
-            this.textPort.MaxLength = 5;
+            this.textPort.MaxLength = UtilityLiterals.MaxLength;
             this.textPort.KeyPress += new KeyPressEventHandler(this.TextPort_KeyPress);
             this.buttonAddServer.Text = Properties.Resources.ButtonAddServer;
             this.buttonAddServer.AutoSize = true;
