@@ -94,7 +94,7 @@ namespace JaldeMex.LicenseManager.Utility
             CoreWebView2Environment env = null;
 
             //Avoid default location of coreWebview2 resuider folder being placed under install folder of application.
-            var sTempPath = Path.GetTempPath();
+            var tempPath = Path.GetTempPath();
 
             webBrowser.CoreWebView2InitializationCompleted += WebBrowser_CoreWebView2InitializationCompleted;
             CoreWebView2EnvironmentOptions options = null;
@@ -103,7 +103,7 @@ namespace JaldeMex.LicenseManager.Utility
             {
                 // A null browser folder uses the installed WebView2 runtime, and user data goes
                 // under the temp path.
-                env = await CoreWebView2Environment.CreateAsync(null, sTempPath, options);
+                env = await CoreWebView2Environment.CreateAsync(null, tempPath, options);
                 await webBrowser.EnsureCoreWebView2Async(env);
 
                 webBrowser.Source = new Uri(_idmsurl, UriKind.Absolute);

@@ -25,11 +25,11 @@ namespace JaldeMex.LicenseManager.Utility
 
         private void listAddress_SelectedIndexChanged(object sender, EventArgs e)
         {
-            var addr = (ListBox) sender;
+            var listBox = (ListBox) sender;
             bool enable;
 
             // Next is enabled only while an address is selected.
-            enable = (addr.SelectedItem != null);
+            enable = (listBox.SelectedItem != null);
 
             RaiseEnableEvent(enable);
         }

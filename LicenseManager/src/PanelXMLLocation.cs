@@ -164,9 +164,9 @@ namespace JaldeMex.LicenseManager.Utility
         /// <summary>
         /// CreateDirectory also creates any missing parent folders below the root.
         /// </summary>
-        private ErrorState CheckPathExist(ErrorState errorState, string requestPath, bool exists)
+        private ErrorState CheckPathExist(ErrorState errorState, string requestPath, bool rootExists)
         {
-            if (exists)
+            if (rootExists)
             {
                 System.IO.Directory.CreateDirectory(requestPath);
             }
