@@ -26,12 +26,9 @@ namespace JaldeMex.LicenseManager.Utility
         private void listAddress_SelectedIndexChanged(object sender, EventArgs e)
         {
             var listBox = (ListBox) sender;
-            bool enable;
 
             // Next is enabled only while an address is selected.
-            enable = (listBox.SelectedItem != null);
-
-            RaiseEnableEvent(enable);
+            RaiseEnableEvent(listBox.SelectedItem != null);
         }
 
         public override string DialogHeader
@@ -122,11 +119,9 @@ namespace JaldeMex.LicenseManager.Utility
 
             if (listAddress.SelectedItem != null)
             {
-                string addr;
                 string[] fields;
 
-                addr = listAddress.SelectedItem.ToString();
-                fields = addr.Split('\t');
+                fields = listAddress.SelectedItem.ToString().Split('\t');
                 // An item without a tab yields its whole text.
                 session.MailServiceCenter = fields[fields.GetUpperBound(0)];
                 Settings.User.MailServiceCenter = session.MailServiceCenter;
@@ -271,11 +266,9 @@ namespace JaldeMex.LicenseManager.Utility
         {
             if (listAddress.SelectedItem != null)
             {
-                string addr;
                 string[] fields;
 
-                addr = listAddress.SelectedItem.ToString();
-                fields = addr.Split('\t');
+                fields = listAddress.SelectedItem.ToString().Split('\t');
                 data.MailServiceCenter = fields[fields.GetUpperBound(0)];
                 Settings.User.MailServiceCenter = data.MailServiceCenter;
                 return ErrorState.Success;

@@ -134,8 +134,7 @@ namespace JaldeMex.LicenseManager.Utility
                         {
                             // The folder is created only when its root already exists, so a path
                             // on a missing drive is rejected instead.
-                            bool exists = System.IO.Directory.Exists(Path.GetPathRoot(requestPath));
-                            result = CheckPathExist(result, requestPath, exists);
+                            result = CheckPathExist(result, requestPath, System.IO.Directory.Exists(Path.GetPathRoot(requestPath)));
                         }
                         catch (UnauthorizedAccessException ex)
                         {
