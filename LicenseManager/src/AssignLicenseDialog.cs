@@ -84,7 +84,7 @@ namespace JaldeMex.LicenseManager.Utility
             }
         }
 
-         public void ReturnReminder(string header, string body, String button1Ok, System.Uri shortUri, System.Uri longUri)
+         public void ReturnReminder(string header, string body, String buttonOk, System.Uri shortUri, System.Uri longUri)
          {
             this.InitializeComponent();
             label1.Text = header;
@@ -106,7 +106,7 @@ namespace JaldeMex.LicenseManager.Utility
             // Only this dialog detects URLs, so addresses in the body become links too, yet every
             // click still opens LongUrl.
             this.richTextBox1.DetectUrls = true;
-            button1.Text = button1Ok;
+            button1.Text = buttonOk;
             this.PictureBoxIcon.Image = SystemIcons.Error.ToBitmap();
             this.LongUrl = longUri;
             button1.DialogResult = DialogResult.OK;

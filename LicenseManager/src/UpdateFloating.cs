@@ -9,9 +9,9 @@ namespace JaldeMex.LicenseManager.Utility
         /// Remove floating items matching current selection from floating licenses and add remaining floating
         /// licenses to current grid. Current selection with new grid.
         /// </summary>
-        internal static DataGridView UpdateGridCountFloating(DataGridView gridView, LicenseCollection selectedItems, SessionData _session, int _columnCount)
+        internal static DataGridView UpdateGridCountFloating(DataGridView gridView, LicenseCollection selectedItems, SessionData session, int columnCount)
         {
-            RemoveSelectedItems(selectedItems, _session.FloatingLicenses);
+            RemoveSelectedItems(selectedItems, session.FloatingLicenses);
 
             gridView.Rows.Clear();
             if (gridView.Columns.Count == 0)
@@ -20,7 +20,7 @@ namespace JaldeMex.LicenseManager.Utility
                 gridView.Columns[0].CellTemplate = new GridCheckBox();
                 AddImageColumn(gridView, 1);
 
-                gridView = SetModeAddTextColumn(gridView, _session, _columnCount);
+                gridView = SetModeAddTextColumn(gridView, session, columnCount);
 
                 gridView.Columns[0].MinimumWidth = 30;
                 gridView.Columns[1].MinimumWidth = 30;

@@ -71,7 +71,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// GetExtension reads them. The exact type test means the "as" casts below never yield
         /// null.
         /// </summary>
-        internal void ConfigurePanel(object objPanel, bool _showInvalid = true, bool _showTrial = true)
+        internal void ConfigurePanel(object objPanel, bool showInvalid = true, bool showTrial = true)
         {
             if (objPanel.GetType() == typeof(MainPanelFloating))
             {
@@ -96,8 +96,8 @@ namespace JaldeMex.LicenseManager.Utility
                 }
             }
             // Stored for every panel type, including types matched by neither branch.
-            ConfigurePanelHelperClass.Instance.ShowInvalid = _showInvalid;
-            ConfigurePanelHelperClass.Instance.ShowTrial = _showTrial;
+            ConfigurePanelHelperClass.Instance.ShowInvalid = showInvalid;
+            ConfigurePanelHelperClass.Instance.ShowTrial = showTrial;
         }
     }
 }

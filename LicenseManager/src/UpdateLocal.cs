@@ -9,9 +9,9 @@ namespace JaldeMex.LicenseManager.Utility
         /// Remove local items matching current selection from local licenses and add remaining local
         /// licenses to current grid. Current selection with new grid.
         /// </summary>
-        internal static DataGridView UpdateGridCountLocal(DataGridView gridView, LicenseCollection selectedItems, SessionData _session, int _columnCount)
+        internal static DataGridView UpdateGridCountLocal(DataGridView gridView, LicenseCollection selectedItems, SessionData session, int columnCount)
         {
-            RemoveSelectedItems(selectedItems, _session.LocalLicenses);
+            RemoveSelectedItems(selectedItems, session.LocalLicenses);
 
             gridView.Rows.Clear();
             if (gridView.Columns.Count == 0)
@@ -20,7 +20,7 @@ namespace JaldeMex.LicenseManager.Utility
                 gridView.Columns[0].CellTemplate = new GridCheckBox();
                 AddImageColumn(gridView, 2);
 
-                gridView = SetModeAddTextColumn(gridView, _session, _columnCount);
+                gridView = SetModeAddTextColumn(gridView, session, columnCount);
 
                 gridView.Columns[0].MinimumWidth = 30;
                 gridView.Columns[1].MinimumWidth = 30;
@@ -41,7 +41,7 @@ namespace JaldeMex.LicenseManager.Utility
                 gridView.Columns[3].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 gridView.Columns[4].Name = "ProductVersion";
                 gridView.Columns[7].Name = "ExpirationDate";
-                if(_session.CommandLine.ExpertMode)
+                if(session.CommandLine.ExpertMode)
                 {
                     gridView.Columns[8].AutoSizeMode = DataGridViewAutoSizeColumnMode.ColumnHeader;
                 }

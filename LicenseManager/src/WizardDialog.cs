@@ -111,11 +111,11 @@ namespace JaldeMex.LicenseManager.Utility
         /// <summary>
         /// Shows or hides a button in the footer.
         /// </summary>
-        /// <param name="value">True to show the button, false to hide it</param>
-        /// <param name="fun">Button function id</param>
-        public void ShowButton(ButtonTag fun, bool value)
+        /// <param name="visible">True to show the button, false to hide it</param>
+        /// <param name="tag">Button function id</param>
+        public void ShowButton(ButtonTag tag, bool visible)
         {
-            this.footer.ShowButton(fun, value);
+            this.footer.ShowButton(tag, visible);
         }
 
 		#endregion
