@@ -559,10 +559,10 @@ namespace JaldeMex.LicenseManager.Utility
         }
 
         /// <summary>
-        /// Gets the number of hybrid licenses on the server
+        /// Fetches the hybrid licenses on the server
         /// </summary>
         /// <returns>True if Fetched, Else false</returns>
-        public bool GetCountHybridLicensesFromServer(string strServerName, string strServerPort)
+        public bool FetchHybridLicensesFromServer(string strServerName, string strServerPort)
         {
             LicenseCollection licenses = new LicenseCollection();
             uint uiResult = 0;

@@ -28,14 +28,14 @@ namespace JaldeMex.LicenseManager.Utility
             return foundValue;
         }
 
-        internal static bool sGetStringValueFromRegistry(string registryPath, string registryField, out string registryValue, RegistryKey keyType, RegSam regsam = RegSam.Wow6432Key)
+        internal static bool sGetStringValueFromRegistry(string registryPath, string registryField, out string registryValue, RegistryKey rootKey, RegSam regsam = RegSam.Wow6432Key)
         {
             bool foundValue = false;
             registryValue = ""; // default value set
 
             // In a 64-bit process (IntPtr.Size 8) the managed API would read the 64-bit view, so
             // the 32-bit view of HKLM is read through RegOpenKeyEx with the WOW64 flag instead.
-            if (IntPtr.Size == 8 && keyType == Registry.LocalMachine && regsam == RegSam.Wow6432Key)
+            if (IntPtr.Size == 8 && rootKey == Registry.LocalMachine && regsam == RegSam.Wow6432Key)
             {
                 registryValue = GetHklmRegKey32(registryPath, registryField);
                 if (registryValue != null)
@@ -47,7 +47,7 @@ namespace JaldeMex.LicenseManager.Utility
             {
                 // The regsam argument is not used here; the key is read in the process's own
                 // registry view.
-                RegistryKey subKey = keyType.OpenSubKey(registryPath, false);
+                RegistryKey subKey = rootKey.OpenSubKey(registryPath, false);
                 if (subKey != null)
                 {
                     object value = null;

@@ -65,7 +65,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// <summary>
         /// Takes the ticked rows as the selection.
         /// </summary>
-        internal void UpdateButtons()
+        internal void UpdateSelection()
         {
             this.SelectedLocals.Clear();
             foreach (DataGridViewRow row in this.gridLocal.Rows)
@@ -95,7 +95,7 @@ namespace JaldeMex.LicenseManager.Utility
         {
             if (e.ColumnIndex == 0 && e.RowIndex >= 0)
             {
-                this.UpdateButtons();
+                this.UpdateSelection();
             }
         }
 

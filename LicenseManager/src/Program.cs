@@ -101,7 +101,7 @@ namespace JaldeMex.LicenseManager.Utility
                         // Message boxes take their session from here, so this assignment has to
                         // come before any UtilityMessage call below.
                         UtilityMessage.session = session;                        
-                        GetCommandLineHideRegReminderStatus = session.CommandLine.HideRegistrationReminder;
+                        CommandLineHideRegReminderStatus = session.CommandLine.HideRegistrationReminder;
 
                         // Set the thread language.
                         language = Convert.ToInt32(session.Language, CultureInfo.InvariantCulture);
@@ -652,7 +652,7 @@ namespace JaldeMex.LicenseManager.Utility
         /// Gets a value indicating whether hide reg reminder status.
         /// </summary>
         /// <value>Accept Boolean as the type.</value>
-        public static bool GetCommandLineHideRegReminderStatus { get; internal set; }
+        public static bool CommandLineHideRegReminderStatus { get; internal set; }
 
         /// <summary>
         /// Check if the file exists.

@@ -245,9 +245,9 @@ namespace JaldeMex.LicenseManager.Utility
         /// <param name="ip">Server address</param>
         /// <param name="port">Server port</param>
         /// <returns>True when the server answered</returns>
-        public bool GetLicenseCount(string ip, int port)
+        public bool FetchLicensesFromServer(string ip, int port)
         {
-            return this.BrickInterface.GetCountHybridLicensesFromServer(ip, port.ToString(CultureInfo.InvariantCulture));
+            return this.BrickInterface.FetchHybridLicensesFromServer(ip, port.ToString(CultureInfo.InvariantCulture));
         }
 
         #endregion

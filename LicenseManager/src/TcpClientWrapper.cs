@@ -7,13 +7,13 @@ namespace JaldeMex.LicenseManager.Utility
         public bool IsPingSucessful { get; set; }
 
         /// <summary>
-        /// Any exception from GetLicenseCount counts as a failed ping instead of propagating.
+        /// Any exception from FetchLicensesFromServer counts as a failed ping instead of propagating.
         /// </summary>
         public void Connect(string ip, int port, SessionData session)
         {
             try
             {
-                IsPingSucessful = session.GetLicenseCount(ip, port);
+                IsPingSucessful = session.FetchLicensesFromServer(ip, port);
             }
             catch
             {

@@ -27,7 +27,7 @@ namespace JaldeMex.LicenseManager.Utility
         public void UpdatePanel(object mainLocalPanel)
         {
             UpdateGridLocal();
-            ((MainPanelLocal)mainLocalPanel).UpdateButtons();
+            ((MainPanelLocal)mainLocalPanel).UpdateSelection();
         }
 
         /// <summary>
