@@ -181,9 +181,6 @@ namespace JaldeMex.LicenseManager.Utility
         {
             get
             {
-                // The result of GetType is discarded; only the kernel creation below affects
-                // state.
-                this.GetType();
                 if (m_kernel is null)
                     m_kernel = new CommonLoadBrick(false);
                 return m_kernel.IsInitialized;
@@ -1413,7 +1410,7 @@ namespace JaldeMex.LicenseManager.Utility
             string utilTask = UtilityTask.Return.ToString();
             // The reference takes the form "RETURN: <fulfillmentId>", the same pattern
             // PrepareReturnRequest builds for a single license.
-            string storageReference = storageReference = string.Format(
+            string storageReference = string.Format(
                 CultureInfo.InvariantCulture,
                 "{0}: {1}",
                 utilTask.ToUpper(CultureInfo.InvariantCulture),

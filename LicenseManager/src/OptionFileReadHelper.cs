@@ -5,7 +5,6 @@ namespace JaldeMex.LicenseManager.Utility
     using System.Net.Security;
     using System.Net.Sockets;
     using System.ServiceModel;
-    using System.Threading;
     using WcfOptionfileReaderServiceLibrary;
 
     /// <summary>
@@ -75,7 +74,6 @@ namespace JaldeMex.LicenseManager.Utility
                         tcpClient.ReceiveTimeout = timeout * 1000;
                         tcpClient.SendTimeout = timeout * 1000;
                         IAsyncResult result = tcpClient.BeginConnect(ipAddress, port, null, null);
-                        WaitHandle connectWaitHandle = result.AsyncWaitHandle;
 
                         try
                         {

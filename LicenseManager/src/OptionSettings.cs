@@ -113,7 +113,6 @@ namespace JaldeMex.LicenseManager.Utility
 		/// </summary>
 		private bool SaveChanges()
 		{
-			ToolLanguage oldLanguage = Settings.User.Language;
 			Settings.User.Language = languages[this.comboLanguage.SelectedIndex].ValueElement;
 			Settings.User.ForceOfflineMethods = chk_ForceOfflineMethods.Checked;
 			return true;

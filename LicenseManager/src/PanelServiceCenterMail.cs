@@ -149,12 +149,10 @@ namespace JaldeMex.LicenseManager.Utility
                                 result = UtilityMail.SendBySmtp(session);
                                 Cursor = Cursors.Default;
                             }
-                            catch (ManagerException ex)
+                            catch (ManagerException)
                             {
                                 // Only ManagerException is caught here. It is treated like a
                                 // non-zero result.
-                                ex.GetType();
-
                                 Cursor = Cursors.Default;
                                 result = -1;
                             }
@@ -181,10 +179,8 @@ namespace JaldeMex.LicenseManager.Utility
                                 result = UtilityMail.SendByClient(session);
                                 Cursor = Cursors.Default;
                             }
-                            catch (ManagerException ex)
+                            catch (ManagerException)
                             {
-                                ex.GetType();
-
                                 Cursor = Cursors.Default;
                                 result = -1;
                             }

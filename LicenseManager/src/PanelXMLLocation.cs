@@ -136,9 +136,8 @@ namespace JaldeMex.LicenseManager.Utility
                             // on a missing drive is rejected instead.
                             result = CheckPathExist(result, requestPath, System.IO.Directory.Exists(Path.GetPathRoot(requestPath)));
                         }
-                        catch (UnauthorizedAccessException ex)
+                        catch (UnauthorizedAccessException)
                         {
-                            Type t = ex.GetType();
                             UtilityMessage.Show(this, ErrorMessage.CreateDirectoryFailed, MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                             result = ErrorState.InsufficientAccess;
                         }
