@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Windows.Forms;
 
 namespace JaldeMex.LicenseManager.Utility
@@ -9,6 +10,10 @@ namespace JaldeMex.LicenseManager.Utility
     /// </summary>
     internal class BasePanel : UserControl, IPanel
     {
+        /// <summary>Drag and drop cursors of the request file icon, loaded once and used by every drag.</summary>
+        protected static readonly Cursor DragCursor = new Cursor(typeof(BasePanel), "Resources.DragFile.ico");
+        protected static readonly Cursor DropCursor = new Cursor(typeof(BasePanel), "Resources.DropFile.ico");
+
         /// <summary>
         /// Asks the wizard to enable or disable a footer button.
         /// </summary>
@@ -107,6 +112,29 @@ namespace JaldeMex.LicenseManager.Utility
             {
                 this.ShowButton(this, new PanelEventArgs(tag, show));
             }
+        }
+
+        /// <summary>
+        /// Copies the session's request file to the target, overwriting it, then deletes the source
+        /// when it is the temporary file; a file the user saved before stays. A target that cannot
+        /// be written is reported, and false is returned with nothing deleted.
+        /// </summary>
+        protected bool CopyRequestFile(SessionData session, string target)
+        {
+            try
+            {
+                File.Copy(session.RequestTempFile, target, true);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                UtilityMessage.Show(this, Properties.ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
+                return false;
+            }
+            if (session.RequestTempFile != session.RequestFile)
+            {
+                File.Delete(session.RequestTempFile);
+            }
+            return true;
         }
 
         /// <summary>

@@ -19,10 +19,6 @@ namespace JaldeMex.LicenseManager.Utility
     /// </summary>
     SessionData session;
 
-    /// <summary>Drag and drop cursors, loaded once and used by every drag.</summary>
-    private static readonly Cursor DragCursor = new Cursor(typeof(PanelInstructClient), "Resources.DragFile.ico");
-    private static readonly Cursor DropCursor = new Cursor(typeof(PanelInstructClient), "Resources.DropFile.ico");
-
     public PanelInstructClient()
     {
       InitializeComponent();
@@ -101,20 +97,10 @@ namespace JaldeMex.LicenseManager.Utility
         {
           if (!String.IsNullOrEmpty(session.RequestTempFile))
           {
-            // Overwrites an existing target, then removes the temp file; a file the user saved
-            // before stays.
-            try
+            // Overwrites an existing target, then removes the temp file.
+            if (!CopyRequestFile(session, target))
             {
-              File.Copy(session.RequestTempFile, target, true);
-            }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-            {
-              UtilityMessage.Show(this, ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
               return;
-            }
-            if (session.RequestTempFile != session.RequestFile)
-            {
-              File.Delete(session.RequestTempFile);
             }
             // The folder is deleted only when the path contains ".tmp" and the folder is empty
             // afterwards.

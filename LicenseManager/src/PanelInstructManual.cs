@@ -14,10 +14,6 @@ namespace JaldeMex.LicenseManager.Utility
     {
         private SessionData session;
 
-        /// <summary>Drag and drop cursors, loaded once and used by every drag.</summary>
-        private static readonly Cursor DragCursor = new Cursor(typeof(PanelInstructManual), "Resources.DragFile.ico");
-        private static readonly Cursor DropCursor = new Cursor(typeof(PanelInstructManual), "Resources.DropFile.ico");
-
         private IContainer components;
         private TableLayoutPanel tableLayoutPanel1;
         private Label label1;
@@ -150,20 +146,10 @@ namespace JaldeMex.LicenseManager.Utility
                     if (!string.IsNullOrEmpty(session.RequestTempFile))
                     {
                         // The copy comes before the delete, so the request survives if Copy
-                        // fails; a target that cannot be written is reported. The existing target
-                        // is overwritten. A file the user saved before stays.
-                        try
+                        // fails. The existing target is overwritten.
+                        if (!CopyRequestFile(session, xmlName))
                         {
-                            System.IO.File.Copy(session.RequestTempFile, xmlName, true);
-                        }
-                        catch (Exception ex) when (ex is System.IO.IOException || ex is UnauthorizedAccessException)
-                        {
-                            UtilityMessage.Show(this, Properties.ErrorMessage.CreateFileFailed, MessageBoxIcon.Error);
                             return;
-                        }
-                        if (session.RequestTempFile != session.RequestFile)
-                        {
-                            System.IO.File.Delete(session.RequestTempFile);
                         }
                         // The folder is removed only for a ".tmp" path that is now empty. The
                         // non-recursive Directory.Delete would throw on a folder that still holds
