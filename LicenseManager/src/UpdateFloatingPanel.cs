@@ -62,7 +62,7 @@ namespace JaldeMex.LicenseManager.Utility
             DataGridView gridView = ConfigurePanelHelperClass.Instance.View;
             ToolStripMenuItem gridMenuDeleteRes = ConfigurePanelHelperClass.Instance.GridMenuDelete;
             LicenseCollection selectedItems = ConfigurePanelHelperClass.Instance.SelectedLicenseItems;
-            SessionData _session = ConfigurePanelHelperClass.Instance.DataSession;
+            SessionData session = ConfigurePanelHelperClass.Instance.DataSession;
             ContextMenuStrip gridMenu = ConfigurePanelHelperClass.Instance.GridMenu;
             ComboBox comboServer = ConfigurePanelHelperClass.Instance.ComboServer;
             LicenseServerCollection floatingServers = ConfigurePanelHelperClass.Instance.LicenseServers;
@@ -73,14 +73,14 @@ namespace JaldeMex.LicenseManager.Utility
             GridMenuDeleteResource(gridMenuDeleteRes);
             // Must run before the header and sort calls, because on first use the columns are
             // created here.
-            gridView = UpdateGridCountFloating(gridView, selectedItems, _session, columnCount);
-            UpdateHeaderTextFloating(gridView, _session.CommandLine.ExpertMode);
+            gridView = UpdateGridCountFloating(gridView, selectedItems, session, columnCount);
+            UpdateHeaderTextFloating(gridView, session.CommandLine.ExpertMode);
             SortColumn(gridView);
 
             // Row i is built from FloatingLicenses[i], so the row order follows the list order.
-            for (int i = 0; i < _session.FloatingLicenses.Count; i++)
+            for (int i = 0; i < session.FloatingLicenses.Count; i++)
             {
-                LicenseData item = _session.FloatingLicenses[i];
+                LicenseData item = session.FloatingLicenses[i];
                 DataGridViewRow row = UpdateGridStyle(gridView, item, i);
 
                 if (row.Cells[1] is DataGridViewImageCell state)
@@ -103,11 +103,11 @@ namespace JaldeMex.LicenseManager.Utility
                     }
                     else if (item.Status == LicenseState.Disabled)
                     {
-                        UpdateValueDisabledLicenseFloating(_session.CanDeleteFulfillment, gridMenu, row, state);
+                        UpdateValueDisabledLicenseFloating(session.CanDeleteFulfillment, gridMenu, row, state);
                     }
                     else if (item.Status == LicenseState.Expired)
                     {
-                        ValidateExpiredLicence(_session.CanDeleteFulfillment, gridMenu, item, row, state);
+                        ValidateExpiredLicence(session.CanDeleteFulfillment, gridMenu, item, row, state);
                     }
                     else if (item.Status == LicenseState.Untrusted)
                     {
@@ -158,7 +158,7 @@ namespace JaldeMex.LicenseManager.Utility
                 // Shown as "ip (name)"; an unresolved host gives " (name)".
                 row.Cells[4].Value = ip + " (" + friendlyName + ")";
                 row.Cells[5].Value = item.ExpirationDate;
-                if (_session.CommandLine.ExpertMode)
+                if (session.CommandLine.ExpertMode)
                 {
                     row.Cells[6].Value = item.FulfillmentId;
                 }

@@ -54,18 +54,18 @@ namespace JaldeMex.LicenseManager.Utility
         {
             DataGridView gridView = ConfigurePanelHelperClass.Instance.View;
             LicenseCollection selectedItems = ConfigurePanelHelperClass.Instance.SelectedLicenseItems;
-            SessionData _session = ConfigurePanelHelperClass.Instance.DataSession;
+            SessionData session = ConfigurePanelHelperClass.Instance.DataSession;
             ContextMenuStrip gridMenu = ConfigurePanelHelperClass.Instance.GridMenu;
 
             GridMenuDeleteResource(ConfigurePanelHelperClass.Instance.GridMenuDelete);
-            gridView = UpdateGridCountLocal(gridView, selectedItems, _session, ConfigurePanelHelperClass.Instance.ColumnCount);
-            UpdateHeaderTextLocal(gridView, _session.CommandLine.ExpertMode);
+            gridView = UpdateGridCountLocal(gridView, selectedItems, session, ConfigurePanelHelperClass.Instance.ColumnCount);
+            UpdateHeaderTextLocal(gridView, session.CommandLine.ExpertMode);
             SortColumn(gridView);
 
             // Row i is built from LocalLicenses[i].
-            for (int i = 0; i < _session.LocalLicenses.Count; i++)
+            for (int i = 0; i < session.LocalLicenses.Count; i++)
             {
-                LicenseData item = _session.LocalLicenses[i];
+                LicenseData item = session.LocalLicenses[i];
                 DataGridViewRow row = UpdateGridStyle(gridView, item, i);
 
                 if (row.Cells[1] is DataGridViewImageCell state)
@@ -79,15 +79,15 @@ namespace JaldeMex.LicenseManager.Utility
                     }
                     else if (item.Status == LicenseState.Disabled)
                     {
-                        UpdateDisabledLicenseLocal(item, _session.CanDeleteFulfillment, gridMenu, row, state);
+                        UpdateDisabledLicenseLocal(item, session.CanDeleteFulfillment, gridMenu, row, state);
                     }
                     else if (item.Status == LicenseState.Expired)
                     {
-                        ValidateExpiredLicence(_session.CanDeleteFulfillment, gridMenu, item, row, state);
+                        ValidateExpiredLicence(session.CanDeleteFulfillment, gridMenu, item, row, state);
                     }
                     else if (item.Status == LicenseState.Untrusted)
                     {
-                        UpdateValueUntrustedLicenseLocal(item, _session.CanDeleteFulfillment, gridMenu, row, state);
+                        UpdateValueUntrustedLicenseLocal(item, session.CanDeleteFulfillment, gridMenu, row, state);
                     }
                 }
 
@@ -102,7 +102,7 @@ namespace JaldeMex.LicenseManager.Utility
                 row.Cells[5].Value = item.PartNumber;
                 row.Cells[6].Value = item.ActivationId;
                 row.Cells[7].Value = item.ExpirationDate;
-                if (_session.CommandLine.ExpertMode)
+                if (session.CommandLine.ExpertMode)
                 {
                     row.Cells[8].Value = item.FulfillmentId;
                 }
